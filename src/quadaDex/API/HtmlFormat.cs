@@ -158,7 +158,7 @@ namespace quadaDex.API
                             // The heading is nested deeper, so the walk restarts inside this
                             // element and any later siblings and text gathered so far are
                             // discarded.
-                            return _class_getSection(node.OuterHtml, section_xpath, out section_name, ref dict_section);
+                            return _class_getSection(node.InnerHtml, section_xpath, out section_name, ref dict_section);
                         }
                     }
                     else
