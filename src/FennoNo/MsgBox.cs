@@ -1,6 +1,7 @@
 using RaUI;
 using quadaDex;
-using galreNo;
+using ryControls;
+using galreNo = ryControls;
 using System;
 using System.Drawing;
 using System.Windows.Forms;

@@ -218,13 +218,13 @@ namespace FennoNo
 		}
 		public static void ShowForm(Type type, string[] arg)
 		{
-			SKinForm win = (SKinForm)Activator.CreateInstance(type, arg);
+			SKinForm win = (SKinForm)Activator.CreateInstance(type, new object[] { arg });
 			win.Show();
 		}
 
 		public static void ShowDialogForm(Type type, string[] arg)
 		{
-			SKinForm win = (SKinForm)Activator.CreateInstance(type, arg);
+			SKinForm win = (SKinForm)Activator.CreateInstance(type, new object[] { arg });
 			win.ShowDialog();
 			// ShowDialog does not dispose the form when it closes, so it is disposed here once the
 			// dialog returns.

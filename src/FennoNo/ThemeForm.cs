@@ -1,6 +1,5 @@
 using MGdu.WinFormUI;
 using MGdu.WinFormUI.MyGraphics;
-using ryControls.Skin.SkinCommon;
 using System.Drawing;
 using System.Windows.Forms;
 namespace FennoNo

@@ -1,5 +1,4 @@
 using MGdu.WinFormUI;
-using ryControls.Skin.SkinCommon;
 using System.Drawing;
 using System.Windows.Forms;
 namespace FennoNo
