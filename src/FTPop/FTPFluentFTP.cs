@@ -12,7 +12,7 @@ namespace FTPop
     public class FTPFluentFTP : IFTP, IDisposable
     {
         private FtpClient conn = null;
-        private FTPManager.FTPInfo _ftpinfo = null;
+        private FTPInfo _ftpinfo = null;
         /// <summary>
         /// "UTF8" is handled by name; any other value must be a name the platform knows, or
         /// GetEncoding throws.
@@ -36,7 +36,7 @@ namespace FTPop
         /// </summary>
         /// <param name="ftpinfo"></param>
         /// <returns>-1错误的连接信息;-2连接出错;1成功;0未知原因失败</returns>
-        public int Open(FTPManager.FTPInfo ftpinfo)
+        public int Open(FTPInfo ftpinfo)
         {
             // Returns -1 for missing info, -2 for any exception during connect, otherwise 1 or 0
             // from the live connection state.
@@ -229,8 +229,7 @@ namespace FTPop
                     };
                     FileTransferProgress?.Invoke(this, progressEvent);
                 };
-                conn.UploadFile(localPath, remotePath,progress: progress);
-                return 1;
+                return conn.UploadFile(localPath, remotePath,progress: progress) == FtpStatus.Success ? 1 : -1;
             }
             catch (Exception ex)
             {
@@ -241,7 +240,22 @@ namespace FTPop
 
         public int Download(string remotePath, string localPath)
         {
-            return -1;
+            try
+            {
+                Action<FtpProgress> progress = p => FileTransferProgress?.Invoke(this, new FileTransferProgressEventArgs
+                {
+                    Cancel = false,
+                    LocalPath = localPath,
+                    FileProgress = p.Progress / 100.0,
+                    IsComplete = p.Progress == 100,
+                    Speed = p.TransferSpeed
+                });
+                return conn.DownloadFile(localPath, remotePath, progress: progress) == FtpStatus.Success ? 1 : -1;
+            }
+            catch (Exception ex)
+            {
+                return -1;
+            }
         }
         /// <summary>
         /// 上传和下载进度状态
