@@ -213,7 +213,7 @@ namespace mivoVio.Model
             byte[] bytes = encode.GetBytes(str);
             for (int i = 0; i < bytes.Length; i++)
             {
-                sb.Append("%" + Convert.ToString(bytes[i], 16));
+                sb.Append("%" + bytes[i].ToString("x2"));
             }
             return sb.ToString();
         }
@@ -233,7 +233,7 @@ namespace mivoVio.Model
         {
             Referer = DidAPI.GetSiteUrl(DidAPI.DidEnum.Ry3h3);
             HttpResult result = Post(DidAPI.GetSiteUrl(DidAPI.DidEnum.Ry3h3) + "index.php?m=admin&c=index&a=dxloginggnggnbiexiang&dosubmit=1",
-                "username=" + UserName + "&password=" + PassWord + "&code=" + rySafe.MD5Sha1.GetMD5(DateTime.Now.ToString("yyyyMMddHH")).ToLower());
+                "username=" + UserName + "&password=" + PassWord + "&code=" + mideRix.MD5Sha1.GetMD5(DateTime.Now.ToString("yyyyMMddHH")).ToLower());
             string html = result.Html;
             cookie = result.Cookie;
             if (VarExtension.IndexOfEx(html, "登录成功") >= 0)
