@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using BrightIdeasSoftware;
 using quadaDex;
 using quadaDexDb;
+using ryControls;
 
 namespace mivoVio.ProcessGroup
 {
@@ -314,7 +315,7 @@ namespace mivoVio.ProcessGroup
                 userList = user.UserId;
                 userNickList = user.NickName;
             }
-            if (userList.Length == 0)
+            if (userList.Trim(';').Length == 0)
             {
                 MessageBox.Show("请至少选择一个用户！", "提示", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }

@@ -94,7 +94,7 @@ namespace mivoVio.admin
                     li.Tag = dr["dId"].ToString();
                     if (!this.SingleSelect)
                     {
-                        if (VarExtension.IndexOfEx("," +this.m_selectDivisionDId + ",", "," +  did.ToString() + ",") >= 0)
+                        if (VarExtension.IndexOfEx("," +this.m_selectDivisionDId.Replace(this.SplitStr, ',') + ",", "," +  did.ToString() + ",") >= 0)
                         {
                             li.Checked = true;
                         }
