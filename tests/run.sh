@@ -51,7 +51,7 @@ for port in $TEST_SQL_PORT $TEST_MSG_PORT $TEST_SITE_PORT $TEST_FTP_PORT; do
   for i in $(seq 1 100); do (echo >/dev/tcp/127.0.0.1/$port) 2>/dev/null && break; sleep 0.1; done
 done
 
-RUNNER=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
+RUNNER=${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe
 cd "$OUT/tests"
 xvfb-run -a -s "-screen 0 1280x1024x24" mono "$RUNNER" Tests.dll -parallel none -noshadow -xml "$OUT/results.xml" "$@" 2>&1 | tee "$OUT/tests.log"
 cd "$ROOT"
