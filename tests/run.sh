@@ -51,7 +51,12 @@ for port in $TEST_SQL_PORT $TEST_MSG_PORT $TEST_SITE_PORT $TEST_FTP_PORT; do
   for i in $(seq 1 100); do (echo >/dev/tcp/127.0.0.1/$port) 2>/dev/null && break; sleep 0.1; done
 done
 
-RUNNER=${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe
+# Mono's socket reads can raise ObjectDisposedException on a pool thread when a caller
+# (FluentFTP's net45 Read: BeginRead, AsyncWaitHandle.WaitOne, Close) closes the wait handle
+# as the read completes; the legacy policy keeps that from ending the whole test run.
+rm -rf "$OUT/runner"; cp -r "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48" "$OUT/runner"
+sed -i 's|<runtime>|<runtime><legacyUnhandledExceptionPolicy enabled="1" />|' "$OUT/runner/xunit.console.exe.config"
+RUNNER=$OUT/runner/xunit.console.exe
 cd "$OUT/tests"
 xvfb-run -a -s "-screen 0 1280x1024x24" mono "$RUNNER" Tests.dll -parallel none -noshadow -xml "$OUT/results.xml" "$@" 2>&1 | tee "$OUT/tests.log"
 cd "$ROOT"
