@@ -20,6 +20,12 @@ fi
 build() { dotnet build "$1" -c Release -o "$2" -nologo -v q >"$OUT/build-$(basename "$2").log" 2>&1 \
   || { cat "$OUT/build-$(basename "$2").log" | grep -E "error" | sort -u | head -50; echo "0 passed, 1 failed"; exit 1; }; }
 build tests/Tests.csproj "$OUT/tests"
+# Mono can finish a socket read on a wait handle its caller has already closed, and FluentFTP's
+# net45 build reads that way (BeginRead, AsyncWaitHandle.WaitOne, Close): now and then the run
+# dies or the socket stalls. The tests take the netstandard2.0 build of the same version, which
+# reads with a plain Stream.Read.
+PKGS=${NUGET_PACKAGES:-$HOME/.nuget/packages}
+cp "$PKGS/fluentftp/33.0.3/lib/netstandard2.0/FluentFTP.dll" "$OUT/tests/"
 build stubs/servers/SqlServer/SqlServer.csproj "$OUT/sqlserver"
 build stubs/servers/MessageServer/MessageServer.csproj "$OUT/msgserver"
 build stubs/servers/SiteServer/SiteServer.csproj "$OUT/siteserver"
@@ -51,12 +57,7 @@ for port in $TEST_SQL_PORT $TEST_MSG_PORT $TEST_SITE_PORT $TEST_FTP_PORT; do
   for i in $(seq 1 100); do (echo >/dev/tcp/127.0.0.1/$port) 2>/dev/null && break; sleep 0.1; done
 done
 
-# Mono's socket reads can raise ObjectDisposedException on a pool thread when a caller
-# (FluentFTP's net45 Read: BeginRead, AsyncWaitHandle.WaitOne, Close) closes the wait handle
-# as the read completes; the legacy policy keeps that from ending the whole test run.
-rm -rf "$OUT/runner"; cp -r "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48" "$OUT/runner"
-sed -i 's|<runtime>|<runtime><legacyUnhandledExceptionPolicy enabled="1" />|' "$OUT/runner/xunit.console.exe.config"
-RUNNER=$OUT/runner/xunit.console.exe
+RUNNER=$PKGS/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe
 cd "$OUT/tests"
 xvfb-run -a -s "-screen 0 1280x1024x24" mono "$RUNNER" Tests.dll -parallel none -noshadow -xml "$OUT/results.xml" "$@" 2>&1 | tee "$OUT/tests.log"
 cd "$ROOT"
