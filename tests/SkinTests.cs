@@ -114,7 +114,7 @@ namespace Tests
             try
             {
                 File.WriteAllText(Path.Combine(dir, "skin.json"), "{\"skin\":{\"CaptionHeight\":\"30\",\"CaptionTextColor\":\"#438BDD\"," +
-                    "\"IconSize\":\"24\",\"closeForeColor\":\"Red\",\"ShowShadow\":\"true\",\"FormBackColor\":\"not a colour\"}}");
+                    "\"IconSize\":\"24\",\"closeForeColor\":\"Red\",\"ShowShadow\":\"true\",\"FormBackColor\":\"not a colour\",\"BorderWidth\":\"wide\"}}");
                 SkinSetting.LoadSkin(Path.Combine(dir, "skin.json"));
                 Assert.Equal(30, skin.CaptionHeight);
                 Assert.Equal(Color.FromArgb(67, 139, 221).ToArgb(), skin.CaptionTextColor.ToArgb());

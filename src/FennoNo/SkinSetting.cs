@@ -119,7 +119,7 @@ public class SkinSetting
             {
                 var v = getProp(id);
                 if (v.Length == 0) return defValue;
-                return v.ToInt();
+                return v.ToInt(defValue);
             }
             catch { }
             return defValue;
@@ -130,7 +130,7 @@ public class SkinSetting
             {
                 var v = getProp(id);
                 if (v.Length == 0) return defValue;
-                return v.ToBool();
+                return v.ToBool(defValue);
             }
             catch { }
             return defValue;
