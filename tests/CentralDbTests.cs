@@ -30,15 +30,7 @@ namespace Tests
 
         public void Dispose() => db.Free();
 
-        /// <summary>
-        /// Inserts one row (name, value, ...) through RyQuickSQL; its new id.
-        /// </summary>
-        int Add(string table, params object[] fields)
-        {
-            var rq = new RyQuickSQL(table);
-            for (int i = 0; i < fields.Length; i += 2) rq.AddField((string)fields[i], fields[i + 1]);
-            return db.ReadData(rq.GetInsertSQL() + ";select scope_identity()", rq).Tables[0].Rows[0][0].ToInt();
-        }
+        int Add(string table, params object[] fields) => TestEnv.Insert(db, table, fields);
 
         int Order(int company, int contact, int state, int delay, DateTime time, string type = "", int seat = 0) =>
             Add("c_Order", "CompanyId", company, "ContactId", contact, "State", state, "isStateDelay", delay,

@@ -74,12 +74,7 @@ namespace Tests
                 Assert.Equal(quadaDexDb.RESULT_PARA.CONN_OK, db.ConnDb(TestEnv.SqlCon));
                 db.ExecuteNonQuery("delete from users where userId like 'msg%'");
                 foreach (var u in new[] { "A", "B", "C" })
-                {
-                    var rq = new quadaDexDb.RyQuickSQL("users");
-                    rq.AddField("userId", "msg" + u);
-                    rq.AddField("pwd", mideRix.MD5Sha1.GetMD5("p" + u));
-                    Assert.Equal(1, db.ExecuteNonQuery(rq.GetInsertSQL(), rq));
-                }
+                    Assert.True(TestEnv.Insert(db, "users", "userId", "msg" + u, "pwd", mideRix.MD5Sha1.GetMD5("p" + u)) > 0);
                 db.Free();
                 a = new MsgClient();
                 var peer = AppDomain.CreateDomain("peer", null, AppDomain.CurrentDomain.SetupInformation);

@@ -54,12 +54,7 @@ namespace Tests
             if (host != null) TestEnv.Ui(() => host.Dispose());
         }
 
-        void Add(string table, params object[] fields)
-        {
-            var rq = new RyQuickSQL(table);
-            for (int i = 0; i < fields.Length; i += 2) rq.AddField((string)fields[i], fields[i + 1]);
-            db.ExecuteNonQuery(rq.GetInsertSQL(), rq);
-        }
+        void Add(string table, params object[] fields) => TestEnv.Insert(db, table, fields);
 
         void User(string id, string nick, int did, int online, string keys, string des, DateTime time, int enabled = 1) =>
             Add("users", "userId", id + tag, "nickname", nick + tag, "DivisionDId", did, "Online", online,

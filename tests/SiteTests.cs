@@ -45,13 +45,8 @@ namespace Tests
             rq.AddField(TableDivision.backUrl, url);
             rq.AddParameter(TableDivision.dId, (int)did);
             if (db.ExecuteNonQuery(rq.GetUpdateSQL() + " where dId=@dId", rq) < 1)
-            {
-                rq = new RyQuickSQL(TableDivision.TableName);
-                rq.AddField(TableDivision.dId, (int)did);
-                rq.AddField(TableDivision.Name, did.ToString());
-                rq.AddField(TableDivision.backUrl, url);
-                Assert.Equal(1, db.ExecuteNonQuery(rq.GetInsertSQL(), rq));
-            }
+                Assert.True(TestEnv.Insert(db, TableDivision.TableName, TableDivision.dId, (int)did,
+                    TableDivision.Name, did.ToString(), TableDivision.backUrl, url) > 0);
             db.Free();
         }
 

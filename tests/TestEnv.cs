@@ -1,3 +1,5 @@
+using quadaDex;
+using quadaDexDb;
 using System;
 using System.Threading;
 using System.Windows.Forms;
@@ -24,6 +26,16 @@ namespace Tests
         /// The SQL Server stand-in's connection text.
         /// </summary>
         public static string SqlCon => "Data Source=127.0.0.1," + SqlPort + ";Initial Catalog=qoData;User ID=sa;Password=test;pooling=false";
+
+        /// <summary>
+        /// Inserts one row (name, value, ...) through RyQuickSQL; its new id.
+        /// </summary>
+        public static int Insert(IDbInterface db, string table, params object[] fields)
+        {
+            var rq = new RyQuickSQL(table);
+            for (int i = 0; i < fields.Length; i += 2) rq.AddField((string)fields[i], fields[i + 1]);
+            return db.ReadData(rq.GetInsertSQL() + ";select scope_identity()", rq).Tables[0].Rows[0][0].ToInt();
+        }
 
         static Thread uiThread;
         static Control marshal;
