@@ -59,6 +59,7 @@ done
 
 RUNNER=$PKGS/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe
 cd "$OUT/tests"
+rm -f "$OUT/results.xml"   # a run that dies must not be counted from an earlier run's results
 xvfb-run -a -s "-screen 0 1280x1024x24" mono "$RUNNER" Tests.dll -parallel none -noshadow -xml "$OUT/results.xml" "$@" 2>&1 | tee "$OUT/tests.log"
 cd "$ROOT"
 stop; trap - EXIT
