@@ -5,6 +5,7 @@ using System.Linq;
 using System.Runtime.ExceptionServices;
 using System.Windows.Forms;
 using FennoNo;
+using galleDex.SQLiteTables;
 using MGdu.WinFormUI;
 using quadaDex;
 using quadaDex.Config;
@@ -30,12 +31,13 @@ namespace Tests
     public class SkinTests : IDisposable
     {
         readonly string dir = Path.Combine(Path.GetTempPath(), "skintests_" + Guid.NewGuid().ToString("N"));
-        readonly string oldConn = RySet.DbConn;
+        readonly string oldConn = RySet.DbConn, oldFolder = RySet.UserDbFolderPath;
 
         public SkinTests()
         {
             Directory.CreateDirectory(dir);
-            RySet.DbConn = dir + "\\mon.db|";
+            RySet.DbConn = dir + "\\set.db|";
+            RySet.UserDbFolderPath = dir;
         }
 
         public void Dispose()
@@ -46,13 +48,14 @@ namespace Tests
             });
             SkinSetting.FormSkin = new ThemeForm();
             RySet.DbConn = oldConn;
+            RySet.UserDbFolderPath = oldFolder;
             try { Directory.Delete(dir, true); } catch { }
         }
 
-        static int Records(string where = "1=1")
+        int Records(string where = "1=1")
         {
             IDbInterface db = new SQLiteDataProvider();
-            db.ConnDb(RySet.DbConn);
+            db.ConnDb(dir + "\\FormMon.dat|");
             var ds = db.ReadData("select count(*) from FormMon where " + where);
             db.Free();
             return ds.Tables[0].Rows[0][0].ToInt();
@@ -231,6 +234,16 @@ namespace Tests
         }
 
         [Fact]
+        public void UseRecords_KeepOutOfTheSettingsFile()
+        {
+            TestEnv.Ui(() => { var f = new ArgSkinForm(); f.Show(); f.Close(); });
+            // As the backend-account dialog does: read on load, store on 保存.
+            Assert.Equal("(default)", DbOp.GetValueByName(RySet.DbConn, "last.user", TableSet.TableName, "(default)"));
+            Assert.Equal(1, DbOp.SetSysNameValue(RySet.DbConn, "last.user", "zhang", TableSet.TableName));
+            Assert.Equal("zhang", DbOp.GetValueByName(RySet.DbConn, "last.user", TableSet.TableName, "(default)"));
+        }
+
+        [Fact]
         public void SKinTabForm_HostsEachFormInATab_ShownOnFirstSelect()
         {
             TestEnv.Ui(() =>
@@ -255,6 +268,12 @@ namespace Tests
                 Assert.All(kids, k => Assert.True(k.IsDisposed));
                 // Open for under a minute: no use record is left.
                 Assert.Equal(0, Records());
+
+                // An index set before the first Show selects that page.
+                var second = new SKinTabForm { TabForms = { new Form(), new Form() }, SelectedIndex = 1 };
+                second.Show();
+                Assert.Equal(1, second.Controls.OfType<ChromeTabControl>().Single().SelectedIndex);
+                second.Close();
             });
         }
 

@@ -75,6 +75,8 @@ namespace FennoNo
 					form1.Show();
 				}
 			}
+			// The page of the remembered index is selected once the pages exist.
+			SelectedIndex = _SelectedIndex;
 			ReizeUI();
 		}
 		private void Item_EnabledChanged(object sender, EventArgs e)

@@ -7,7 +7,8 @@ using quadaDexDb;
 namespace SkinForms
 {
     /// <summary>
-    /// 窗口使用记录：窗体、标题、打开和关闭时间，存在RySet.DbConn所指SQLite文件的FormMon表中。
+    /// 窗口使用记录：窗体、标题、打开和关闭时间，存在RySet.UserDbFolderPath文件夹中自己的SQLite文件FormMon.dat的FormMon表中
+    /// (不放在RySet.DbConn设置库中：DbOp只在设置库文件不存在时建表)。
     /// </summary>
     public static class DoMon
     {
@@ -16,7 +17,7 @@ namespace SkinForms
         private static IDbInterface Open()
         {
             IDbInterface db = new SQLiteDataProvider();
-            if (db.ConnDb(RySet.DbConn) != RESULT_PARA.CONN_OK) return null;
+            if (db.ConnDb(RySet.UserDbFolderPath + "\\FormMon.dat|") != RESULT_PARA.CONN_OK) return null;
             db.ExecuteNonQuery("CREATE TABLE IF NOT EXISTS " + TableName +
                 " ([ID] INTEGER PRIMARY KEY,[FormName] TEXT,[Title] TEXT,[OpenTime] DATETIME,[CloseTime] DATETIME)");
             return db;
