@@ -65,6 +65,7 @@ namespace Tests
             // a relative name lands in RemoteDir for FluentFTP, in the login folder for WinSCP
             Assert.Equal(1, ftp2.Upload(LocalFile("rel.txt", 10), "rel.txt"));
             Assert.Equal(impl == "FluentFTP", ftp2.FileExists(dir + "/rel.txt"));
+            Assert.Contains(ftp2.ListDirectory("/"), x => x.FullName == dir && x.IsDirectory);
             Assert.Equal(1, ftp2.Close());
         }
 

@@ -195,8 +195,9 @@ namespace FTPop
             // used.
             conn.Encoding = GetEncoding();
             conn.SslProtocols = System.Security.Authentication.SslProtocols.Tls12 | System.Security.Authentication.SslProtocols.Tls11 | System.Security.Authentication.SslProtocols.Tls;
-            // The trailing slash is trimmed before listing; a path of only "/" becomes empty.
-            var item = conn.GetListing(CurFolder.TrimEnd('/'));
+            // The trailing slash is trimmed before listing; the root "/" stays "/" (FluentFTP lists
+            // the working folder for an empty path).
+            var item = conn.GetListing(CurFolder.Length > 1 ? CurFolder.TrimEnd('/') : CurFolder);
             for(int i=0;i<item.Length;i++)
             {
                 var t=item[i];
