@@ -101,8 +101,8 @@ namespace Tests
         public void Send_BothFormsAndSendMsg_ReachTheOtherClient()
         {
             SignInBoth();
-            a.Send(10, "你好", "msgB", "msgA");
-            Assert.NotNull(b.Wait("msg 10 msgA>msgB 你好"));
+            a.Send(10, "你好\r\n第二行", "msgB", "msgA");
+            Assert.NotNull(b.Wait("msg 10 msgA>msgB 你好\r\n第二行"));
             Assert.NotNull(b.Wait("in 500"));
             a.Socket.SendToServer(new zenmeNix.Message { Type = 11, MessageStr = "obj", ReceiveUserId = "msgB", UserId = "msgA" });
             Assert.NotNull(b.Wait("msg 11 msgA>msgB obj"));

@@ -1,9 +1,13 @@
 // Stand-in for the ZYSocket packet helpers (ZYSocket.share): a packet is its whole length
-// (Int32, itself included), the command number (Int32) and the object's XML body.
+// (Int32, itself included), the command number (Int32) and the body: the object's public
+// properties in name order, each as it is (a string as a null flag and length-prefixed UTF-8),
+// so every character arrives exactly as it was sent.
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Xml.Serialization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
 
 namespace ZYSocket
 {
@@ -31,12 +35,29 @@ namespace ZYSocket.share
                 ?? throw new ArgumentException(o.GetType().Name + " has no FormatClass attribute");
             var ms = new MemoryStream();
             ms.Write(new byte[8], 0, 8);
-            new XmlSerializer(o.GetType()).Serialize(ms, o);
+            var w = new BinaryWriter(ms, Encoding.UTF8);
+            foreach (var p in Fields(o.GetType()))
+            {
+                object v = p.GetValue(o);
+                if (p.PropertyType == typeof(string)) { w.Write(v != null); if (v != null) w.Write((string)v); }
+                else if (p.PropertyType == typeof(int)) w.Write((int)v);
+                else if (p.PropertyType == typeof(bool)) w.Write((bool)v);
+                else if (p.PropertyType == typeof(DateTime)) w.Write(((DateTime)v).ToBinary());
+                else throw new NotSupportedException(p.PropertyType.Name + " " + p.Name);
+            }
+            w.Flush();
             var data = ms.ToArray();
             BitConverter.GetBytes(data.Length).CopyTo(data, 0);
             BitConverter.GetBytes(attr.Cmd).CopyTo(data, 4);
             return data;
         }
+
+        /// <summary>
+        /// The properties a body carries, in the order both ends write and read them.
+        /// </summary>
+        internal static PropertyInfo[] Fields(Type t) =>
+            t.GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.CanRead && p.CanWrite)
+                .OrderBy(p => p.Name, StringComparer.Ordinal).ToArray();
     }
 
     /// <summary>
@@ -64,8 +85,23 @@ namespace ZYSocket.share
         public bool ReadObject<T>(out T obj)
         {
             obj = default(T);
-            try { obj = (T)new XmlSerializer(typeof(T)).Deserialize(new MemoryStream(data, pos, data.Length - pos)); }
-            catch (InvalidOperationException) { return false; }
+            var ms = new MemoryStream(data, pos, data.Length - pos);
+            var r = new BinaryReader(ms, Encoding.UTF8);
+            T o = Activator.CreateInstance<T>();
+            try
+            {
+                foreach (var p in BufferFormat.Fields(typeof(T)))
+                {
+                    if (p.PropertyType == typeof(string)) p.SetValue(o, r.ReadBoolean() ? r.ReadString() : null);
+                    else if (p.PropertyType == typeof(int)) p.SetValue(o, r.ReadInt32());
+                    else if (p.PropertyType == typeof(bool)) p.SetValue(o, r.ReadBoolean());
+                    else if (p.PropertyType == typeof(DateTime)) p.SetValue(o, DateTime.FromBinary(r.ReadInt64()));
+                    else return false;
+                }
+            }
+            catch (Exception e) when (e is IOException || e is FormatException) { return false; }
+            if (ms.Position != ms.Length) return false;
+            obj = o;
             pos = data.Length;
             return true;
         }
