@@ -33,6 +33,7 @@ namespace Tests
             Static_Config.Process_SQLCon = TestEnv.SqlCon;
             SetSite(DidAPI.DidEnum.Ry3h3, Site("ry3h3"));
             SetSite(DidAPI.DidEnum.Ry87g, Site("ry87g"));
+            SetSite(DidAPI.DidEnum.Pelnedex, Site("pelnedex"));
             // A backend that answers nothing.
             SetSite(DidAPI.DidEnum.NewSite, "http://127.0.0.1:" + ClosedPort + "/");
         }
@@ -79,7 +80,7 @@ namespace Tests
         }
 
         [Fact]
-        public void Login_zaldatix_And_soldavel_SignInOrRefuse()
+        public void Login_zaldatix_soldavel_And_Pelnedex_SignInOrRefuse()
         {
             var web = Web("admin", "s3cret");
             Assert.Equal(1, web.Login_zaldatix());
@@ -87,6 +88,8 @@ namespace Tests
             Assert.Equal(1, web.Login_soldavel());
             Assert.Equal(-1, Web("admin", "bad").Login_zaldatix());
             Assert.Equal(-1, Web("nobody", "x").Login_soldavel());
+            // Login_Pelnedex posts an account of its own, which the stand-in does not know.
+            Assert.Equal(-1, Web("admin", "s3cret").Login_Pelnedex());
         }
 
         [Fact]
@@ -108,7 +111,7 @@ namespace Tests
             string html = web.Post(echo, "title=" + web.UrlEncode("标题 1") + "&n=2", "sid=9").Html;
             Assert.Contains("<p>POST</p><p>cookie:sid=9</p><p>title=标题 1</p><p>n=2</p>", html);
             Assert.Contains("<p>cookie:</p><p>n=3</p>", web.Post(echo, "n=3").Html);
-            // Login_Pelnedex's way: the stand-in also answers as the proxy of a host it stands for.
+            // The four-argument Post goes through a proxy: the stand-in also answers as the proxy of a host it stands for.
             html = web.Post("http://site.invalid/x/echo.php", "n=4", "", "127.0.0.1:" + TestEnv.SitePort).Html;
             Assert.Contains("<p>n=4</p>", html);
             Assert.Equal("", web.Post("http://127.0.0.1:" + ClosedPort + "/echo.php", "n=5").Html);
