@@ -20,6 +20,10 @@ namespace Example
             // The central database: the SQL Server stand-in that example/run.sh starts.
             Static_Config.Process_SQLCon = args.Length > 0 ? args[0]
                 : "Data Source=127.0.0.1,14330;Initial Catalog=qoData;User ID=sa;Password=example;pooling=false";
+            // The session a calling program sets once its user has signed in: the user's department
+            // and one more (part-time) department; the pickers list these and their users.
+            Static_Config.DivisionDId_int = 1;
+            Static_Config.DidGroups = "2";
             SkinSetting.LoadSkin(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "skin.json"));
             Application.EnableVisualStyles();
             Application.Run(new MainForm());
