@@ -1,6 +1,10 @@
 // Stand-in for the MGdu.WinFormUI skinning library (GMForm and its theme classes), written from
-// this project's callers only. It keeps every theme value it is given and paints no more than the
-// caption (gradient, icon, title) and the outer border; the MDI bar is a reserved rectangle.
+// this project's callers only. It keeps every theme value it is given and paints, plainly (no
+// shadow, rounded region or animation), the caption (gradient, icon, title), the close, maximise
+// and minimise boxes, the outer border and, on an MDI container, one tab per visible child in the
+// MDI bar. A click on a box closes, maximises or restores, or minimises the form; dragging the
+// caption moves it and a double-click maximises or restores it; a click on a tab activates that
+// child.
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
@@ -97,12 +101,19 @@ namespace MGdu.WinFormUI
     }
 
     /// <summary>
-    /// Borderless form drawn from its XTheme: a caption with icon and title, and a border line.
+    /// Borderless form drawn from its XTheme: a caption with icon, title and control boxes, a
+    /// border line and, on an MDI container, a tab per child.
     /// </summary>
     public class GMForm : Form
     {
+        enum Box { None, Close, Max, Min }
+
+        static readonly ButtonColorTable defaultBoxColor = new ButtonColorTable();
         ThemeFormBase xTheme = new ThemeFormBase();
         bool mdiBarMade;
+        Box hoverBox, pressedBox;
+        bool dragging;
+        Point dragMouse, dragLocation;
 
         public GMForm()
         {
@@ -161,6 +172,139 @@ namespace MGdu.WinFormUI
         protected void MdiChildClosed(object sender, FormClosedEventArgs e) => Invalidate(MdiBarBounds);
         protected void MdiChildVisibleChange(object sender, EventArgs e) => Invalidate(MdiBarBounds);
 
+        protected override void OnMdiChildActivate(EventArgs e)
+        {
+            base.OnMdiChildActivate(e);
+            Invalidate(MdiBarBounds);
+        }
+
+        /// <summary>
+        /// Where a box lies: close at the right by ControlBoxOffset, then max, then min, ControlBoxSpace
+        /// apart; empty when not shown.
+        /// </summary>
+        Rectangle BoxBounds(Box box)
+        {
+            var t = xTheme;
+            if (!ControlBox) return Rectangle.Empty;
+            int right = ClientSize.Width - t.ControlBoxOffset.X;
+            var boxes = new[] { (Box.Close, true, t.CloseBoxSize), (Box.Max, MaximizeBox, t.MaxBoxSize), (Box.Min, MinimizeBox, t.MinBoxSize) };
+            foreach (var (b, shown, size) in boxes)
+            {
+                if (!shown) continue;
+                var r = new Rectangle(right - size.Width, t.ControlBoxOffset.Y, size.Width, size.Height);
+                if (b == box) return r;
+                right = r.Left - t.ControlBoxSpace;
+            }
+            return Rectangle.Empty;
+        }
+
+        Box BoxAt(Point p)
+        {
+            foreach (var b in new[] { Box.Close, Box.Max, Box.Min })
+                if (BoxBounds(b).Contains(p)) return b;
+            return Box.None;
+        }
+
+        /// <summary>
+        /// The visible MDI children, each with its tab: Mdi_TabNormalWidth wide where there is room,
+        /// else the bar shared, never under Mdi_TabMinWidth or over Mdi_TabMaxWidth.
+        /// </summary>
+        (Form child, Rectangle tab)[] MdiTabs()
+        {
+            var bar = MdiBarBounds;
+            if (bar.IsEmpty) return new (Form, Rectangle)[0];
+            var kids = Array.FindAll(MdiChildren, f => f.Visible && !f.IsDisposed);
+            var t = xTheme;
+            int w = t.Mdi_TabNormalWidth;
+            if (kids.Length * w > bar.Width) w = bar.Width / Math.Max(1, kids.Length);
+            w = Math.Max(t.Mdi_TabMinWidth, Math.Min(t.Mdi_TabMaxWidth, w));
+            var tabs = new (Form, Rectangle)[kids.Length];
+            for (int i = 0; i < kids.Length; i++)
+                tabs[i] = (kids[i], new Rectangle(bar.Left + i * w, bar.Top, w - 2, t.Mdi_TabHeight));
+            return tabs;
+        }
+
+        void SetHover(Box box)
+        {
+            if (box == hoverBox) return;
+            Invalidate(BoxBounds(hoverBox));
+            hoverBox = box;
+            Invalidate(BoxBounds(hoverBox));
+        }
+
+        void ToggleMaximize() =>
+            WindowState = WindowState == FormWindowState.Maximized ? FormWindowState.Normal : FormWindowState.Maximized;
+
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            base.OnMouseDown(e);
+            if (e.Button != MouseButtons.Left) return;
+            var box = BoxAt(e.Location);
+            if (box != Box.None)
+            {
+                pressedBox = box;
+                Invalidate(BoxBounds(box));
+                return;
+            }
+            if (e.Y < xTheme.CaptionHeight && WindowState != FormWindowState.Maximized)
+            {
+                dragging = true;
+                dragMouse = MousePosition;
+                dragLocation = Location;
+                return;
+            }
+            foreach (var (child, tab) in MdiTabs())
+            {
+                if (tab.Contains(e.Location))
+                {
+                    ActivateMdiChildForm(child);
+                    break;
+                }
+            }
+        }
+
+        protected override void OnMouseMove(MouseEventArgs e)
+        {
+            base.OnMouseMove(e);
+            if (dragging && MouseButtons == MouseButtons.Left)
+            {
+                var m = MousePosition;
+                Location = new Point(dragLocation.X + m.X - dragMouse.X, dragLocation.Y + m.Y - dragMouse.Y);
+                return;
+            }
+            dragging = false;
+            SetHover(BoxAt(e.Location));
+        }
+
+        protected override void OnMouseUp(MouseEventArgs e)
+        {
+            base.OnMouseUp(e);
+            dragging = false;
+            var box = pressedBox;
+            pressedBox = Box.None;
+            if (box == Box.None) return;
+            Invalidate(BoxBounds(box));
+            if (BoxAt(e.Location) != box) return;
+            hoverBox = Box.None;
+            if (box == Box.Close) Close();
+            else if (box == Box.Max) ToggleMaximize();
+            else WindowState = FormWindowState.Minimized;
+        }
+
+        protected override void OnMouseLeave(EventArgs e)
+        {
+            base.OnMouseLeave(e);
+            SetHover(Box.None);
+        }
+
+        protected override void OnMouseDoubleClick(MouseEventArgs e)
+        {
+            base.OnMouseDoubleClick(e);
+            dragging = false;
+            if (e.Button == MouseButtons.Left && MaximizeBox && e.Y < xTheme.CaptionHeight && BoxAt(e.Location) == Box.None)
+                ToggleMaximize();
+        }
+
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
@@ -194,14 +338,71 @@ namespace MGdu.WinFormUI
                 g.DrawImage(GMFormIcon, new Rectangle(x, (t.CaptionHeight - t.IconSize.Height) / 2, t.IconSize.Width, t.IconSize.Height));
                 x += t.IconSize.Width + 4;
             }
+            int boxesLeft = cap.Width;
+            foreach (var b in new[] { Box.Close, Box.Max, Box.Min })
+            {
+                var r = BoxBounds(b);
+                if (r.IsEmpty) continue;
+                boxesLeft = Math.Min(boxesLeft, r.Left);
+                DrawBox(g, b, r);
+            }
             var flags = TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine | TextFormatFlags.EndEllipsis |
                         (t.CaptionTextCenter ? TextFormatFlags.HorizontalCenter : TextFormatFlags.Left);
-            var textRect = t.CaptionTextCenter ? cap : new Rectangle(x, 0, Math.Max(0, cap.Width - x), cap.Height);
+            var textRect = t.CaptionTextCenter ? cap : new Rectangle(x, 0, Math.Max(0, boxesLeft - x), cap.Height);
             TextRenderer.DrawText(g, Text, Font, textRect, t.CaptionTextColor, flags);
+            var active = ActiveMdiChild;
+            foreach (var (child, tab) in MdiTabs())
+            {
+                bool on = child == active;
+                using (var br = new LinearGradientBrush(new Rectangle(tab.X, tab.Y, tab.Width, tab.Height + 1),
+                    on ? t.Mdi_TabActiveBackColorTop : t.Mdi_TabDeactiveBackColorTop,
+                    on ? t.Mdi_TabActiveBackColorBottom : t.Mdi_TabDeactiveBackColorBottom, LinearGradientMode.Vertical))
+                    g.FillRectangle(br, tab);
+                if (t.Mdi_TabShowBorder)
+                    g.DrawRectangle(Pens.Gray, tab.X, tab.Y, tab.Width - 1, tab.Height - 1);
+                TextRenderer.DrawText(g, child.Text, Font, Rectangle.Inflate(tab, -4, 0), Color.Black,
+                    TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine | TextFormatFlags.EndEllipsis);
+            }
             if (t.BorderWidth > 0)
             {
                 using (var pen = new Pen(t.FormBorderOutterColor, t.BorderWidth) { Alignment = PenAlignment.Inset })
                     g.DrawRectangle(pen, new Rectangle(0, 0, ClientSize.Width - 1, ClientSize.Height - 1));
+            }
+        }
+
+        /// <summary>One box: its back in the hover or pressed colour, and its sign (x, square or bar) in the fore colour.</summary>
+        void DrawBox(Graphics g, Box box, Rectangle r)
+        {
+            var c = (box == Box.Close ? xTheme.CloseBoxColor : box == Box.Max ? xTheme.MaxBoxColor : xTheme.MinBoxColor) ?? defaultBoxColor;
+            var fore = c.ForeColorNormal;
+            if (box == pressedBox)
+            {
+                using (var br = new SolidBrush(c.BackColorPressed)) g.FillRectangle(br, r);
+                fore = c.ForeColorPressed;
+            }
+            else if (box == hoverBox && pressedBox == Box.None)
+            {
+                using (var br = new SolidBrush(c.BackColorHover)) g.FillRectangle(br, r);
+                fore = c.ForeColorHover;
+            }
+            int cx = r.X + r.Width / 2, cy = r.Y + r.Height / 2;
+            using (var pen = new Pen(fore))
+            {
+                if (box == Box.Close)
+                {
+                    g.DrawLine(pen, cx - 5, cy - 5, cx + 5, cy + 5);
+                    g.DrawLine(pen, cx - 5, cy + 5, cx + 5, cy - 5);
+                }
+                else if (box == Box.Min)
+                    g.DrawLine(pen, cx - 5, cy + 4, cx + 5, cy + 4);
+                else if (WindowState == FormWindowState.Maximized)
+                {
+                    g.DrawRectangle(pen, cx - 5, cy - 2, 8, 7);
+                    g.DrawLines(pen, new[] { new Point(cx - 2, cy - 2), new Point(cx - 2, cy - 5), new Point(cx + 5, cy - 5),
+                        new Point(cx + 5, cy + 2), new Point(cx + 3, cy + 2) });
+                }
+                else
+                    g.DrawRectangle(pen, cx - 5, cy - 5, 10, 10);
             }
         }
     }
