@@ -4,7 +4,7 @@
 // and minimise boxes, the outer border and, on an MDI container, one tab per visible child in the
 // MDI bar. A click on a box closes, maximises or restores, or minimises the form; dragging the
 // caption moves it and a double-click maximises or restores it; a click on a tab activates that
-// child.
+// child. Docked controls lie below the caption.
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
@@ -303,6 +303,21 @@ namespace MGdu.WinFormUI
             dragging = false;
             if (e.Button == MouseButtons.Left && MaximizeBox && e.Y < xTheme.CaptionHeight && BoxAt(e.Location) == Box.None)
                 ToggleMaximize();
+        }
+
+        /// <summary>
+        /// Docked controls lie below the caption and its border line. An MDI container places its
+        /// MdiClient and bar itself, so it keeps the whole client area.
+        /// </summary>
+        public override Rectangle DisplayRectangle
+        {
+            get
+            {
+                var r = base.DisplayRectangle;
+                if (IsMdiContainer) return r;
+                int top = Math.Min(r.Height, xTheme.BorderWidth + xTheme.CaptionHeight);
+                return new Rectangle(r.X, r.Y + top, r.Width, r.Height - top);
+            }
         }
 
         protected override void OnLoad(EventArgs e)
