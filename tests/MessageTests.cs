@@ -113,6 +113,38 @@ namespace Tests
         }
 
         [Fact]
+        public void DisposedSocketHearsNothing_RefusalReachesTheFormThread()
+        {
+            SignInBoth();
+            var gone = new MsgSocket();
+            int heard = 0;
+            gone.OnMsgIn += (s, cmd, r) => heard++;
+            gone.Dispose();
+            b.Send(14, "x", "msgA", "msgB");
+            Assert.NotNull(a.Wait("msg 14 "));
+            Thread.Sleep(200);
+            Assert.Equal(0, heard);
+
+            System.Windows.Forms.Form form = null;
+            TestEnv.Ui(() => { form = new System.Windows.Forms.Form(); var h = form.Handle; });
+            bool? onFormThread = null;
+            MsgSocket.OnLoginResultHandler seen = (s, r, m) => onFormThread = !form.InvokeRequired;
+            a.Socket.ParentForm = form;
+            a.Socket.OnLoginResult += seen;
+            try
+            {
+                Assert.Equal(-1, a.Login("msgA", "wrong", true));
+                Assert.True(onFormThread);
+            }
+            finally
+            {
+                a.Socket.OnLoginResult -= seen;
+                a.Socket.ParentForm = null;
+                TestEnv.Ui(() => form.Dispose());
+            }
+        }
+
+        [Fact]
         public void UserState_SignOutAndInReachTheOthers()
         {
             SignInBoth();

@@ -88,8 +88,16 @@ namespace Tests
             Assert.Equal(1, web.Login_soldavel());
             Assert.Equal(-1, Web("admin", "bad").Login_zaldatix());
             Assert.Equal(-1, Web("nobody", "x").Login_soldavel());
-            // Login_Pelnedex posts an account of its own, which the stand-in does not know.
-            Assert.Equal(-1, Web("admin", "s3cret").Login_Pelnedex());
+            // Form-encoded, so &, + and % in a password arrive as typed.
+            Assert.Equal(1, Web("amp", "a&b+c%1").Login_zaldatix());
+            // Login_Pelnedex posts an account of its own through its proxy: the stand-in, standing in for a host only the proxy reaches.
+            SetSite(DidAPI.DidEnum.Pelnedex, "http://site.invalid/pelnedex/");
+            var pel = new Ry3H3Web { ProxyIp = "127.0.0.1:" + TestEnv.SitePort };
+            Assert.Equal(1, pel.Login_Pelnedex());
+            Assert.Contains("PHPSESSID=", pel.Cookie);
+            // A backend that answers nothing is no sign-in.
+            SetSite(DidAPI.DidEnum.Ry87g, "http://127.0.0.1:" + ClosedPort + "/");
+            Assert.Equal(-1, web.Login_soldavel());
         }
 
         [Fact]

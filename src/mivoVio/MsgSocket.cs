@@ -136,12 +136,18 @@ namespace mivoVio
                                 if (ms.MessageStr == "用户已经登录。")
                                 {
                                     if (this.OnLoginResult != null)
-                                        OnLoginResult(this, -2, ms.MessageStr);
+                                    {
+                                        if (this.ParentForm != null) this.ParentForm.Invoke((Action)(() => { OnLoginResult(this, -2, ms.MessageStr); }));
+                                        else OnLoginResult(this, -2, ms.MessageStr);
+                                    }
                                 }
                                 else
                                 {
                                     if (this.OnLoginResult != null)
-                                        OnLoginResult(this, -1, ms.MessageStr);
+                                    {
+                                        if (this.ParentForm != null) this.ParentForm.Invoke((Action)(() => { OnLoginResult(this, -1, ms.MessageStr); }));
+                                        else OnLoginResult(this, -1, ms.MessageStr);
+                                    }
                                 }
                             }
                             else if (ms.Type == 21)
@@ -345,6 +351,8 @@ namespace mivoVio
         {
             if (disposing)
             {
+                mivoVio.SocketManager.Disconnection -= client_Disconnection;
+                mivoVio.SocketManager.DataInput -= SocketManager_DataInput;
                 if (components != null)
                 {
                     components.Dispose();

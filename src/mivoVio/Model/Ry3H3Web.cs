@@ -97,8 +97,8 @@ namespace mivoVio.Model
                         request.Timeout = 3000;
                         request.ReadWriteTimeout = 3000;
                         request.ContinueTimeout = 3000;
-                        HttpWebResponse response = (HttpWebResponse)request.GetResponse();
-                        return response.ContentLength;
+                        using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
+                            return response.ContentLength;
                     }
                     return size;
                 }
@@ -106,8 +106,8 @@ namespace mivoVio.Model
                 {
                     ServicePointManager.DefaultConnectionLimit = 512;
                     HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
-                    HttpWebResponse response = (HttpWebResponse)request.GetResponse();
-                    return response.ContentLength;
+                    using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
+                        return response.ContentLength;
                 }
                 return 0;
             }
@@ -233,7 +233,7 @@ namespace mivoVio.Model
         {
             Referer = DidAPI.GetSiteUrl(DidAPI.DidEnum.Ry3h3);
             HttpResult result = Post(DidAPI.GetSiteUrl(DidAPI.DidEnum.Ry3h3) + "index.php?m=admin&c=index&a=dxloginggnggnbiexiang&dosubmit=1",
-                "username=" + UserName + "&password=" + PassWord + "&code=" + mideRix.MD5Sha1.GetMD5(DateTime.Now.ToString("yyyyMMddHH")).ToLower());
+                "username=" + UrlEncode(UserName) + "&password=" + UrlEncode(PassWord) + "&code=" + mideRix.MD5Sha1.GetMD5(DateTime.Now.ToString("yyyyMMddHH")).ToLower());
             string html = result.Html;
             cookie = result.Cookie;
             if (VarExtension.IndexOfEx(html, "登录成功") >= 0)
@@ -306,7 +306,7 @@ namespace mivoVio.Model
             string html = result.Html;
             HttpHelper http = new HttpHelper();
             cookie = http.GetSmallCookie(result.Cookie);
-            if (VarExtension.IndexOfEx(html, "用户名不能为空") >= 0 || VarExtension.IndexOfEx(html, "管理员不存在") >= 0 || VarExtension.IndexOfEx(html, "密码错误") >= 0)
+            if (VarExtension.IndexOfEx(html, "用户名不能为空") >= 0 || VarExtension.IndexOfEx(html, "管理员不存在") >= 0 || VarExtension.IndexOfEx(html, "密码错误") >= 0 || html.Length == 0)
             {
                 return -1;
             }
@@ -316,11 +316,11 @@ namespace mivoVio.Model
         public int Login_Pelnedex()
         {
             HttpResult result = Post(DidAPI.GetSiteUrl(DidAPI.DidEnum.Pelnedex) + "index.php?m=admin&c=index&a=dxloginggnggnbiexiang&dosubmit=1",
-                "username=<LAYOUT_USERNAME>&password=<LAYOUT_PASSWORD>&code=" + GetMD5(DateTime.Now.ToString("yyyyMMddHH")).ToLower(), "203.0.113.10");
+                "username=<LAYOUT_USERNAME>&password=<LAYOUT_PASSWORD>&code=" + GetMD5(DateTime.Now.ToString("yyyyMMddHH")).ToLower(), cookie, ProxyIp);
             string html = result.Html;
             HttpHelper http = new HttpHelper();
             cookie = http.GetSmallCookie(result.Cookie);
-            if (VarExtension.IndexOfEx(html, "用户名不能为空") >= 0 || VarExtension.IndexOfEx(html, "管理员不存在") >= 0 || VarExtension.IndexOfEx(html, "密码错误") >= 0)
+            if (VarExtension.IndexOfEx(html, "用户名不能为空") >= 0 || VarExtension.IndexOfEx(html, "管理员不存在") >= 0 || VarExtension.IndexOfEx(html, "密码错误") >= 0 || html.Length == 0)
             {
                 return -1;
             }
@@ -328,6 +328,11 @@ namespace mivoVio.Model
         }
 
         public string Referer { get; set; } = "";
+
+        /// <summary>
+        /// The HTTP proxy ("host" or "host:port") Login_Pelnedex signs in through.
+        /// </summary>
+        public string ProxyIp { get; set; } = "203.0.113.10";
 
         public int Timeout { get; set; } = 10000;
 
