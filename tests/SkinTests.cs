@@ -24,6 +24,12 @@ namespace Tests
         public ArgSkinForm(string[] args) : base(args) { Got = string.Join(",", args); Size = new Size(300, 200); }
     }
 
+    /// <summary>A skinned window whose constructor closes and disposes it.</summary>
+    public class DisposedSkinForm : SKinForm
+    {
+        public DisposedSkinForm() { Dispose(); }
+    }
+
     /// <summary>
     /// Issue 4: the skin file, the skinned window, the tab and MDI hosts, the message box, the input
     /// box and the text dialog, run under Xvfb on the one UI thread.
@@ -142,12 +148,20 @@ namespace Tests
                 Assert.Equal(new Point((wa.Width - f.Width) / 2, (wa.Height - f.Height) / 2), f.Location);
                 f.Close();
 
+                var owner = new Form { StartPosition = FormStartPosition.Manual, Bounds = new Rectangle(400, 300, 500, 300) };
+                owner.Show();
                 var parent = new Form { StartPosition = FormStartPosition.Manual, Bounds = new Rectangle(100, 120, 600, 400) };
                 parent.Show();
                 Assert.True(TestEnv.PumpUntil(() => parent.ContainsFocus));
                 var c = new ArgSkinForm { StartPosition = FormStartPosition.CenterParent, RecordUseTime = false };
                 c.Show();
                 Assert.Equal(new Point(100 + (600 - c.Width) / 2, 120 + (400 - c.Height) / 2), c.Location);
+                // A window with an owner centres on the owner, not on the active one.
+                var owned = new ArgSkinForm { StartPosition = FormStartPosition.CenterParent, RecordUseTime = false, Owner = owner };
+                owned.Show();
+                Assert.Equal(new Point(400 + (500 - owned.Width) / 2, 300 + (300 - owned.Height) / 2), owned.Location);
+                owned.Close();
+                owner.Close();
 
                 // Clamped to the working area's right and bottom edges, then to zero.
                 parent.Bounds = new Rectangle(wa.Right - 100, wa.Bottom - 50, 200, 100);
@@ -205,6 +219,10 @@ namespace Tests
                 Assert.True(first.Visible);
                 Assert.Equal(centre, first.Location);
                 Assert.True(TestEnv.PumpUntil(() => first.ContainsFocus));
+
+                // A window whose constructor disposed it is not shown.
+                SKinForm.ShowFormOne(parent, typeof(DisposedSkinForm));
+                Assert.Empty(Application.OpenForms.OfType<DisposedSkinForm>());
 
                 // A plain form already open (the parent) is brought forward, not made again.
                 parent.Hide();
@@ -310,7 +328,7 @@ namespace Tests
         [InlineData(MessageBoxButtons.OKCancel, "btnCancel", DialogResult.Cancel)]
         [InlineData(MessageBoxButtons.YesNo, "btnYes", DialogResult.Yes)]
         [InlineData(MessageBoxButtons.YesNo, "btnCancel", DialogResult.No)]
-        [InlineData(MessageBoxButtons.RetryCancel, "btnYes", DialogResult.OK)]
+        [InlineData(MessageBoxButtons.RetryCancel, "btnYes", DialogResult.Retry)]
         [InlineData(MessageBoxButtons.RetryCancel, "btnCancel", DialogResult.Cancel)]
         public void ShowMsg_ButtonSetsPlaceButtonsAndGiveResults(MessageBoxButtons set, string press, DialogResult expected)
         {

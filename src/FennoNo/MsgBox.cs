@@ -145,9 +145,9 @@ public class FrmMessageBox : SKinForm
     }
 
     /// <summary>
-    /// When shown modally, setting DialogResult ends ShowDialog. YesNo gives Yes; every other
-    /// button set, RetryCancel included, gives OK. When not modal, the form closes without setting
-    /// a result.
+    /// When shown modally, setting DialogResult ends ShowDialog. YesNo gives Yes, RetryCancel
+    /// gives Retry; every other button set gives OK. When not modal, the form closes without
+    /// setting a result.
     /// </summary>
     private void BtnYes_Click(object sender, EventArgs e)
     {
@@ -157,6 +157,9 @@ public class FrmMessageBox : SKinForm
             {
                 case MessageBoxButtons.YesNo:
                     DialogResult = DialogResult.Yes;
+                    break;
+                case MessageBoxButtons.RetryCancel:
+                    DialogResult = DialogResult.Retry;
                     break;
                 default:
                     DialogResult = DialogResult.OK;
@@ -491,7 +494,7 @@ public static class Msg
         // The designer sets StartPosition to Manual, so the computed Location is used. Without a
         // match, the dialog is centred on the screen instead.
         if (!isCenter) dlg.StartPosition = FormStartPosition.CenterScreen;
-        return dlg.ShowDialog();
+        using (dlg) return dlg.ShowDialog();
 
     }
 }

@@ -100,7 +100,7 @@ namespace FennoNo
 							bool isq = false;
 							fc[i].Invoke(new Action(() =>
 							{
-								if (fc[i].Handle == act)
+								if (fc[i].Handle == parent)
 								{
 									isq = true;
 								}
@@ -113,7 +113,7 @@ namespace FennoNo
 						}
 						else
 						{
-							if (fc[i].Handle == act)
+							if (fc[i].Handle == parent)
 							{
 								ShowInCenter(fc[i]);
 								break;
@@ -151,9 +151,8 @@ namespace FennoNo
 			Screen screen = Screen.FromControl(CurForm);
 			if (parent == null)
 			{
-				// Centres on the screen's working area size only; the working area's X/Y offset is
-				// not added.
-				CurForm.Location = new Point((screen.WorkingArea.Width - CurForm.Width) / 2, (screen.WorkingArea.Height - CurForm.Height) / 2);
+				// Centres on the screen's working area, its X/Y offset included.
+				CurForm.Location = new Point(screen.WorkingArea.X + (screen.WorkingArea.Width - CurForm.Width) / 2, screen.WorkingArea.Y + (screen.WorkingArea.Height - CurForm.Height) / 2);
 			}
 			else
 			{
@@ -161,15 +160,16 @@ namespace FennoNo
 				// instead.
 				if (parent.WindowState == System.Windows.Forms.FormWindowState.Minimized || parent.Visible == false)
 				{
-					CurForm.Location = new Point((screen.WorkingArea.Width - CurForm.Width) / 2, (screen.WorkingArea.Height - CurForm.Height) / 2);
+					CurForm.Location = new Point(screen.WorkingArea.X + (screen.WorkingArea.Width - CurForm.Width) / 2, screen.WorkingArea.Y + (screen.WorkingArea.Height - CurForm.Height) / 2);
 				}
 				else
 				{
 					int X = parent.Left + ((parent.Width - CurForm.Width) / 2);
 					int Y = parent.Top + ((parent.Height - CurForm.Height) / 2);
-					// Clamps to the right and bottom working-area edges first, then to zero, so a
-					// window larger than the screen ends up pinned at the top left. Example:
-					// parent at X=100, width 400, child width 600 gives X=0 after clamping.
+					// Clamps to the right and bottom working-area edges first, then to the left and
+					// top ones, so a window larger than the screen ends up pinned at the top left.
+					// Example: parent at X=100, width 400, child width 600 gives the working area's
+					// left edge after clamping.
 					if (X + CurForm.Width > screen.WorkingArea.X + screen.WorkingArea.Width)
 					{
 						X = screen.WorkingArea.X + screen.WorkingArea.Width - CurForm.Width;
@@ -180,14 +180,14 @@ namespace FennoNo
 						Y = screen.WorkingArea.Y + screen.WorkingArea.Height - CurForm.Height;
 					}
 
-					if (X < 0)
+					if (X < screen.WorkingArea.X)
 					{
-						X = 0;
+						X = screen.WorkingArea.X;
 					}
 
-					if (Y < 0)
+					if (Y < screen.WorkingArea.Y)
 					{
-						Y = 0;
+						Y = screen.WorkingArea.Y;
 					}
 
 					CurForm.Location = new Point(X, Y);
@@ -287,6 +287,8 @@ namespace FennoNo
 				win1 = (Form)Activator.CreateInstance(type, new object[] { arg });
 			}
 
+			// The constructor may have closed and disposed the window already; it has no handle then.
+			if (win1.IsDisposed) return;
 			ShowInCenter(win1, parent);
 			RyForm.BringToTop(win1.Handle);
 			RyForm.SetActiveWindow(win1.Handle);
