@@ -184,6 +184,10 @@ namespace Tests
             Assert.True(Static_Config.IsInGroupDid(5));
             Assert.False(Static_Config.IsInGroupDid(50));
             Assert.False(Static_Config.IsInGroupDid(4));
+            // the other separators SplitStr takes
+            Static_Config.DidGroups = "3;5|8";
+            Assert.True(Static_Config.IsInGroupDid(5));
+            Assert.True(Static_Config.IsInGroupDid(8));
         }
 
         [Fact]
@@ -229,7 +233,8 @@ namespace Tests
         {
             RySet.DbConn = Con;
             Static_Config.Process_SQLCon = TestEnv.SqlCon;
-            Static_Config.DivisionDId_int = did;
+            // The session's own department is another one: the dialog must open on did's.
+            Static_Config.DivisionDId_int = did + 100;
             HtUser hu = null;
             bool shown = false;
             TestEnv.Ui(() =>

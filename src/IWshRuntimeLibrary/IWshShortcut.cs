@@ -63,6 +63,21 @@ namespace IWshRuntimeLibrary
             set;
         }
 
+        [System.Runtime.InteropServices.DispId(1002)]
+        string Hotkey 
+        {
+            [System.Runtime.InteropServices.DispId(1002)]
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+            [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)]
+            get;
+
+            [System.Runtime.InteropServices.DispId(1002)]
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)]
+            [param: System.Runtime.InteropServices.In]
+            set;
+        }
+
         [System.Runtime.InteropServices.DispId(1003)]
         string IconLocation 
         {
@@ -72,6 +87,20 @@ namespace IWshRuntimeLibrary
             get;
 
             [System.Runtime.InteropServices.DispId(1003)]
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+            [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)]
+            [param: System.Runtime.InteropServices.In]
+            set;
+        }
+
+        /// <summary>
+        /// Write-only, as the COM object defines it: it still takes its vtable slot between
+        /// IconLocation and TargetPath.
+        /// </summary>
+        [System.Runtime.InteropServices.DispId(1004)]
+        string RelativePath 
+        {
+            [System.Runtime.InteropServices.DispId(1004)]
             [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
             [param: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)]
             [param: System.Runtime.InteropServices.In]
@@ -123,6 +152,10 @@ namespace IWshRuntimeLibrary
             [param: System.Runtime.InteropServices.In]
             set;
         }
+
+        [System.Runtime.InteropServices.DispId(2000)]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        void Load([System.Runtime.InteropServices.In] [System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.BStr)] string PathLink);
 
         /// <summary>
         /// Changes made through the setters are not written to the shortcut file until Save is

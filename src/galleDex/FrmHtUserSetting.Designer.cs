@@ -136,7 +136,7 @@ namespace galleDex
         private System.Windows.Forms.Label label1;
         private System.Windows.Forms.Label label2;
         private ryControls.ButtonEx BtnOK;
-        private mivoVio.Controls.DidSelect didSelect1;
+        public mivoVio.Controls.DidSelect didSelect1;
         private System.Windows.Forms.Label label3;
         public ryControls.TextBoxEx2 txtUserId;
         public PassWordManager.PassWordText passWordText1;

@@ -24,6 +24,8 @@ namespace galleDex
                 if (silent == false)
                 {
                     FrmHtUserSetting uf = new FrmHtUserSetting();
+                    // The dialog opens on the requested department, so the account is kept under its key.
+                    uf.didSelect1.SetDidById(did);
                     if (uf.ShowDialog() == DialogResult.OK)
                     {
                         hu.UserName = uf.txtUserId.Text;
@@ -52,6 +54,7 @@ namespace galleDex
                     if (silent == false)
                     {
                         FrmHtUserSetting uf = new FrmHtUserSetting();
+                        uf.didSelect1.SetDidById(did);
                         if (uf.ShowDialog() == DialogResult.OK)
                         {
                             hu.UserName = uf.txtUserId.Text;

@@ -25,10 +25,10 @@ namespace galleDex
         }
 
         [DllImport("User32.dll")]
-        private static extern int SendMessage(IntPtr hwnd, int msg, long wParam, ref COPYDATASTRUCT IParam);
+        private static extern int SendMessage(IntPtr hwnd, int msg, IntPtr wParam, ref COPYDATASTRUCT IParam);
 
         [DllImport("User32.dll")]
-        private static extern int PostMessage(IntPtr hwnd, int msg, long wParam, ref COPYDATASTRUCT IParam);
+        private static extern int PostMessage(IntPtr hwnd, int msg, IntPtr wParam, ref COPYDATASTRUCT IParam);
 
         public static void SendMsg(IntPtr handle, long wParam, string str)
         {
@@ -41,12 +41,12 @@ namespace galleDex
             cd.lpData = str;//注意传入的方式，传入sBuffer是不行的
             // The extra byte covers the terminating null that LPStr marshalling appends.
             cd.cData = len + 1;//注意 这里的大小要多传一个，实际发现要不然传过去的信息会少一个字节
-            SendMessage(handle, WM_COPYDATA, wParam, ref cd);//发送消息
+            SendMessage(handle, WM_COPYDATA, (IntPtr)wParam, ref cd);//发送消息
         }
 
         /// <summary>
-        /// The struct and its string are only marshalled for the length of the call, so a posted
-        /// message may be read after that buffer is gone.
+        /// Windows refuses to post WM_COPYDATA (its struct and string are only marshalled for the
+        /// length of the call), so the message is sent: it returns once the receiver has read it.
         /// </summary>
         public static void PostMsg(IntPtr handle, long wParam, string str)
         {
@@ -56,7 +56,7 @@ namespace galleDex
             cd.dwData = (IntPtr)100;//可能是定义消息的类别
             cd.lpData = str;
             cd.cData = len + 1;
-            PostMessage(handle, WM_COPYDATA, wParam, ref cd);
+            SendMessage(handle, WM_COPYDATA, (IntPtr)wParam, ref cd);
         }
 
         /// <summary>

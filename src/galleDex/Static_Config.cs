@@ -54,13 +54,13 @@ namespace galleDex
         /// <returns></returns>
         public static Boolean IsInGroupDid(int Did)
         {
-            // True for the current department or any id in the comma-delimited DidGroups. For
-            // example, DidGroups "3,5" matches 5 but not 50.
+            // True for the current department or any id in DidGroups, delimited by any of
+            // SplitStr. For example, DidGroups "3;5" matches 5 but not 50.
             if (Did == Static_Config.DivisionDId_int)
             {
                 return true;
             }
-            else if (VarExtension.IndexOfEx("," + Static_Config.DidGroups + ",", "," + Did.ToString() + ",") >= 0)
+            else if (VarExtension.IndexOfEx("," + Static_Config.DidGroups.Replace(';', ',').Replace('|', ',') + ",", "," + Did.ToString() + ",") >= 0)
             {
                 return true;
             }

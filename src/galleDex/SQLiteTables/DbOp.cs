@@ -43,6 +43,7 @@ namespace galleDex.SQLiteTables
                     db2.ExecuteNonQuery("CREATE TABLE MainTable" + i.ToString() + " " + TableSettinStr);
                 }
             }
+            db2.Free();
         }
 
         /// <summary>
