@@ -240,7 +240,17 @@ namespace Tests
             timer.Dispose();
             Assert.Equal("提示", warned);
             Assert.False(f.IsDisposed);
+            // the keys the list's tooltip names: Left checks the highlighted row, Enter picks
+            Row(f, "王").Selected = true;
+            Key(Olv(f), Keys.Left);
+            Assert.Equal(U("王"), ctl.Text);
+            Key(Olv(f), Keys.Enter);
+            Assert.True(TestEnv.PumpUntil(() => f.IsDisposed));
+            Assert.Equal(U("u3"), ctl.selectId.Trim(';'));
         });
+
+        static void Key(Control c, Keys key) => typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .Invoke(c, new object[] { new KeyEventArgs(key) });
 
         [Fact]
         public void UserPicker_Filters() => TestEnv.Ui(() =>

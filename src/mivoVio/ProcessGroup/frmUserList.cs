@@ -474,10 +474,10 @@ namespace mivoVio.ProcessGroup
             if (isProcUse == true)
                 return;
             // ObjectListView fires this while it applies the Checked aspect during SetObjects and
-            // RefreshObjects; isProcUse blocks that while loading. The model's Checked is then
-            // flipped by hand and mirrored into userList.
+            // RefreshObjects; isProcUse blocks that while loading. The model takes the item's new
+            // state, which is mirrored into userList.
             var user = (UserInfo)objectListView1.GetModelObject(e.Item.Index);
-            user.Checked = !user.Checked;
+            user.Checked = e.Item.Checked;
             UpdateUser(user);
             OnCheckedChanged?.Invoke(this, new EventArgs());
         }
@@ -499,13 +499,14 @@ namespace mivoVio.ProcessGroup
             }
             else if(e.KeyCode == Keys.Left)
             {
-                // This toggles only the model and the view, without UpdateUser or
-                // OnCheckedChanged, so userList is not changed by it.
+                // Toggles the model and the view, and mirrors it into userList like a click.
                 if (objectListView1.SelectedItems.Count == 0)
                     return;
                 var user = (UserInfo)objectListView1.SelectedObject;
                 user.Checked = !user.Checked;
                 objectListView1.RefreshObject(user);
+                UpdateUser(user);
+                OnCheckedChanged?.Invoke(this, new EventArgs());
             }
             else if(e.KeyCode == Keys.Escape)
             {
