@@ -281,8 +281,9 @@ namespace FTPop
         {
             if (!this.disposed)
             {
-                // Called from the finalizer too, so Close may run on the finalizer thread.
-                if (conn != null) Close();
+                // Only Dispose closes the connection: on the finalizer thread the client may be
+                // finalized already, and an exception there ends the process.
+                if (disposing && conn != null) Close();
                 if (disposing)
                 {
                 }

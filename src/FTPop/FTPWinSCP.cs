@@ -44,10 +44,9 @@ namespace FTPop
                 else if (ftpinfo.Encrypt == 1)
                     so.FtpSecure = FtpSecure.Implicit;
                 else so.FtpSecure = FtpSecure.Explicit;
-                if (FileTransferProgress != null)
-                {
-                    this.session.FileTransferProgress += this.Session_FileTransferProgress;
-                }
+                // Hooked before every Open, once, so handlers added later still get the progress.
+                this.session.FileTransferProgress -= this.Session_FileTransferProgress;
+                this.session.FileTransferProgress += this.Session_FileTransferProgress;
                 this.session.Open(so);
                 if (session.Opened) return 1;
                 else return -1;
