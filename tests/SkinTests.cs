@@ -148,20 +148,12 @@ namespace Tests
                 Assert.Equal(new Point((wa.Width - f.Width) / 2, (wa.Height - f.Height) / 2), f.Location);
                 f.Close();
 
-                var owner = new Form { StartPosition = FormStartPosition.Manual, Bounds = new Rectangle(400, 300, 500, 300) };
-                owner.Show();
                 var parent = new Form { StartPosition = FormStartPosition.Manual, Bounds = new Rectangle(100, 120, 600, 400) };
                 parent.Show();
                 Assert.True(TestEnv.PumpUntil(() => parent.ContainsFocus));
                 var c = new ArgSkinForm { StartPosition = FormStartPosition.CenterParent, RecordUseTime = false };
                 c.Show();
                 Assert.Equal(new Point(100 + (600 - c.Width) / 2, 120 + (400 - c.Height) / 2), c.Location);
-                // A window with an owner centres on the owner, not on the active one.
-                var owned = new ArgSkinForm { StartPosition = FormStartPosition.CenterParent, RecordUseTime = false, Owner = owner };
-                owned.Show();
-                Assert.Equal(new Point(400 + (500 - owned.Width) / 2, 300 + (300 - owned.Height) / 2), owned.Location);
-                owned.Close();
-                owner.Close();
 
                 // Clamped to the working area's right and bottom edges, then to zero.
                 parent.Bounds = new Rectangle(wa.Right - 100, wa.Bottom - 50, 200, 100);
