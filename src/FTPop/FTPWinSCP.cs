@@ -306,7 +306,8 @@ namespace FTPop
         {
             if (!this.disposed)
             {
-                Close();//关闭连接
+                // Only Dispose closes the session: not from the finalizer thread.
+                if (disposing) Close();//关闭连接
                         // 如果disposing为true
                 if (disposing)
                 {
