@@ -11,7 +11,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Issue 5: the central database jobs (clsFuns, clsUser.Login) against the SQL Server
+    /// The central database jobs (clsFuns, clsUser.Login) against the SQL Server
     /// stand-in, on rows each test inserts through the library. Every test names its rows
     /// with its own tag, so rows of other tests in the same database do not meet them; its
     /// users are disabled, so the user pickers do not list them.

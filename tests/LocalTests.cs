@@ -13,7 +13,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Issue 3: the local settings database, the backend-account dialog, title word analysis,
+    /// The local settings database, the backend-account dialog, title word analysis,
     /// permission checks and department scope.
     /// </summary>
     public class LocalTests : IDisposable

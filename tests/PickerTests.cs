@@ -14,7 +14,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Issue 6: the department picker (DidSelect with frmDivision) and the user picker (UserSelect
+    /// The department picker (DidSelect with frmDivision) and the user picker (UserSelect
     /// with frmUserList), opened from the control, picked and confirmed as a user would, against
     /// the SQL Server stand-in. Each test has departments of its own (random ids) and is a user
     /// of one of them, so other rows in the database stay outside its scope.

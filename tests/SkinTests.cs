@@ -31,7 +31,7 @@ namespace Tests
     }
 
     /// <summary>
-    /// Issue 4: the skin file, the skinned window, the tab and MDI hosts, the message box, the input
+    /// The skin file, the skinned window, the tab and MDI hosts, the message box, the input
     /// box and the text dialog, run under Xvfb on the one UI thread.
     /// </summary>
     public class SkinTests : IDisposable
