@@ -32,7 +32,7 @@ namespace galleDex.SQLiteTables
             }
 
             IDbInterface db2 = new SQLiteDataProvider();
-            if (db2.ConnDb(ConnStr) == 1)
+            if (db2.ConnDb(ConnStr) == RESULT_PARA.CONN_OK)
             {
                 // Every table shares this one generic schema, so the entity classes map their
                 // meanings onto these column names. Text columns compare without regard to case.
@@ -57,7 +57,7 @@ namespace galleDex.SQLiteTables
         public static int SetSysNameValue(String sql_connstr, string Name, string Value, string TableName)
         {
             IDbInterface db2 = new SQLiteDataProvider();
-            if (db2.ConnDb(sql_connstr) == 1)
+            if (db2.ConnDb(sql_connstr) == RESULT_PARA.CONN_OK)
             {
                 RyQuickSQL rqs = new RyQuickSQL(TableName);
                 rqs.AddField("sValue1", Value);
@@ -97,7 +97,7 @@ namespace galleDex.SQLiteTables
             DataProvider dp = new DataProvider();
 
             quadaDexDb.IDbInterface db2 = new SQLiteDataProvider();
-            if (db2.ConnDb(constr) == 1)
+            if (db2.ConnDb(constr) == RESULT_PARA.CONN_OK)
             {
                 RyQuickSQL qsql = new RyQuickSQL(TableName);
                 qsql.AddParameter("@Name", Name);

@@ -143,7 +143,7 @@ namespace mivoVio.Contact
             string groupname = defvalue;
             quadaDexDb.DataProvider dp = new quadaDexDb.DataProvider();
             quadaDexDb.IDbInterface db = new quadaDexDb.SqlDataProvider();
-            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == 1)
+            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == quadaDexDb.RESULT_PARA.CONN_OK)
             {
                 quadaDexDb.RyQuickSQL rq = new quadaDexDb.RyQuickSQL("users");
                 rq.AddParameter("@userId", NickName);
@@ -246,7 +246,7 @@ namespace mivoVio.Contact
             string groupname = defValue;
             quadaDexDb.DataProvider dp = new quadaDexDb.DataProvider();
             var db = galleDex.Static_Config.DataProvider();
-            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == 1)
+            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == quadaDexDb.RESULT_PARA.CONN_OK)
             {
                 quadaDexDb.RyQuickSQL rq = new quadaDexDb.RyQuickSQL(TableName);
                 rq.AddField(fieldId, id);
@@ -305,7 +305,7 @@ namespace mivoVio.Contact
             bool ret = false;
             quadaDexDb.DataProvider dp = new quadaDexDb.DataProvider();
             var db = galleDex.Static_Config.DataProvider();
-            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == 1)
+            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == quadaDexDb.RESULT_PARA.CONN_OK)
             {
                 quadaDexDb.RyQuickSQL rq = new quadaDexDb.RyQuickSQL("c_Company");
                 rq.AddParameter("@CompanyId", CompanyId);
@@ -380,7 +380,7 @@ namespace mivoVio.Contact
             string ret = "0";
             quadaDexDb.DataProvider dp = new quadaDexDb.DataProvider();
             var db = galleDex.Static_Config.DataProvider();
-            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == 1)
+            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == quadaDexDb.RESULT_PARA.CONN_OK)
             {
                 System.Data.DataSet ds = db.ReadData(sql);
                 if (dp.HaveData(ds))
@@ -402,7 +402,7 @@ namespace mivoVio.Contact
             string ret = "0";
             quadaDexDb.DataProvider dp = new quadaDexDb.DataProvider();
             var db = galleDex.Static_Config.DataProvider();
-            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == 1)
+            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == quadaDexDb.RESULT_PARA.CONN_OK)
             {
                 quadaDexDb.RyQuickSQL rq = new quadaDexDb.RyQuickSQL("c_Order");
                 rq.AddParameter(paramName, paramValue);
@@ -480,7 +480,7 @@ namespace mivoVio.Contact
         {
             quadaDexDb.DataProvider dp = new quadaDexDb.DataProvider();
             var db = galleDex.Static_Config.DataProvider();
-            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == 1)
+            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == quadaDexDb.RESULT_PARA.CONN_OK)
             {
                 quadaDexDb.RyQuickSQL rq = new quadaDexDb.RyQuickSQL("Setting");
                 rq.AddField("Name", sName);
@@ -502,7 +502,7 @@ namespace mivoVio.Contact
             string groupname = defValue;
             quadaDexDb.DataProvider dp = new quadaDexDb.DataProvider();
             var db = galleDex.Static_Config.DataProvider();
-            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == 1)
+            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == quadaDexDb.RESULT_PARA.CONN_OK)
             {
                 quadaDexDb.RyQuickSQL rq = new quadaDexDb.RyQuickSQL("users");
                 rq.AddParameter("@Name", sName);
@@ -535,7 +535,7 @@ namespace mivoVio.Contact
             string ret = "0";
             quadaDexDb.DataProvider dp = new quadaDexDb.DataProvider();
             var db = galleDex.Static_Config.DataProvider();
-            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == 1)
+            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == quadaDexDb.RESULT_PARA.CONN_OK)
             {
                 quadaDexDb.RyQuickSQL rq = new quadaDexDb.RyQuickSQL("users");
                 rq.AddParameter("@start", start);
@@ -570,7 +570,7 @@ namespace mivoVio.Contact
         public static void UpdateOrderAllInfo(string CompanyId)
         {
             var db = galleDex.Static_Config.DataProvider();
-            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == 1)
+            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == quadaDexDb.RESULT_PARA.CONN_OK)
             {
                 //更新工单数量 
                 UpdateOrderCount(db, CompanyId);
@@ -603,7 +603,7 @@ namespace mivoVio.Contact
         public static void UpdateContactCount(string CompanyId)
         {
             var db = galleDex.Static_Config.DataProvider();
-            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == 1)
+            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == quadaDexDb.RESULT_PARA.CONN_OK)
             {
                 UpdateContactCount(db, CompanyId);
             }
@@ -629,7 +629,7 @@ namespace mivoVio.Contact
         public static void UpdateOrderCount(string CompanyId)
         {
             var db = galleDex.Static_Config.DataProvider();
-            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == 1)
+            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == quadaDexDb.RESULT_PARA.CONN_OK)
             {
                 UpdateOrderCount(db, CompanyId);
             }
@@ -661,7 +661,7 @@ namespace mivoVio.Contact
             string ret = "-1";
             quadaDexDb.DataProvider dp = new quadaDexDb.DataProvider();
             var db = galleDex.Static_Config.DataProvider();
-            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == 1)
+            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == quadaDexDb.RESULT_PARA.CONN_OK)
             {
                 quadaDexDb.RyQuickSQL rq = new quadaDexDb.RyQuickSQL("c_GameIndex");
                 rq.AddParameter("@IndexTime", date.Date);
@@ -696,7 +696,7 @@ namespace mivoVio.Contact
         public static void UpdateCancelOrderCount(string CompanyId)
         {
             var db = galleDex.Static_Config.DataProvider();
-            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == 1)
+            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == quadaDexDb.RESULT_PARA.CONN_OK)
             {
                 UpdateCancelOrderCount(db, CompanyId);
             }
@@ -722,7 +722,7 @@ namespace mivoVio.Contact
             string UsedMoney = "0";
             quadaDexDb.DataProvider dp = new quadaDexDb.DataProvider();
             var db = galleDex.Static_Config.DataProvider();
-            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == 1)
+            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == quadaDexDb.RESULT_PARA.CONN_OK)
             {
                 quadaDexDb.RyQuickSQL rq = new quadaDexDb.RyQuickSQL("c_Company");
                 rq.AddParameter("@CompanyId", CompanyId);
@@ -742,7 +742,7 @@ namespace mivoVio.Contact
             string UsedMoney = "0";
             quadaDexDb.DataProvider dp = new quadaDexDb.DataProvider();
             var db = galleDex.Static_Config.DataProvider();
-            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == 1)
+            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == quadaDexDb.RESULT_PARA.CONN_OK)
             {
                 quadaDexDb.RyQuickSQL rq = new quadaDexDb.RyQuickSQL("c_Link");
                 rq.AddParameter("@CompanyId", CompanyId);
@@ -771,7 +771,7 @@ namespace mivoVio.Contact
         public static void UpdateBagCount(string CompanyId)
         {
             var db = galleDex.Static_Config.DataProvider();
-            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == 1)
+            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == quadaDexDb.RESULT_PARA.CONN_OK)
             {
                 UpdateBagCount(db, CompanyId);
             }
@@ -802,7 +802,7 @@ namespace mivoVio.Contact
             DateTime ret = Convert.ToDateTime("1970-1-1");
             quadaDexDb.DataProvider dp = new quadaDexDb.DataProvider();
             var db = galleDex.Static_Config.DataProvider();
-            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == 1)
+            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == quadaDexDb.RESULT_PARA.CONN_OK)
             {
                 quadaDexDb.RyQuickSQL rq = new quadaDexDb.RyQuickSQL("c_Order");
                 rq.AddParameter("@CompanyId", CompanyId);
@@ -822,7 +822,7 @@ namespace mivoVio.Contact
             DateTime ret = Convert.ToDateTime("1970-1-1");
             quadaDexDb.DataProvider dp = new quadaDexDb.DataProvider();
             var db = galleDex.Static_Config.DataProvider();
-            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == 1)
+            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == quadaDexDb.RESULT_PARA.CONN_OK)
             {
                 quadaDexDb.RyQuickSQL rq = new quadaDexDb.RyQuickSQL("c_Order");
                 rq.AddParameter("@sType", sType ?? "");
@@ -864,7 +864,7 @@ namespace mivoVio.Contact
             DateTime ret = Convert.ToDateTime("1970-1-1");
             quadaDexDb.DataProvider dp = new quadaDexDb.DataProvider();
             var db = galleDex.Static_Config.DataProvider();
-            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == 1)
+            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == quadaDexDb.RESULT_PARA.CONN_OK)
             {
                 UpdateNewestOrderTime(db, CompanyId);
             }
@@ -893,7 +893,7 @@ namespace mivoVio.Contact
         {
             quadaDexDb.DataProvider dp = new quadaDexDb.DataProvider();
             var db = galleDex.Static_Config.DataProvider();
-            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == 1)
+            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == quadaDexDb.RESULT_PARA.CONN_OK)
             {
                 quadaDexDb.RyQuickSQL rq = new quadaDexDb.RyQuickSQL("c_Company");
                 rq.AddParameter("@ContactId", ContactId);
@@ -905,7 +905,7 @@ namespace mivoVio.Contact
         public static void UpdateOrderTimeCount(string CompanyId)
         {
             var db = galleDex.Static_Config.DataProvider();
-            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == 1)
+            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == quadaDexDb.RESULT_PARA.CONN_OK)
             {
                 UpdateOrderTimeCount(db, CompanyId);
             }
@@ -936,7 +936,7 @@ namespace mivoVio.Contact
             {
                 quadaDexDb.DataProvider dp = new quadaDexDb.DataProvider();
                 var db = galleDex.Static_Config.DataProvider();
-                if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == 1)
+                if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == quadaDexDb.RESULT_PARA.CONN_OK)
                 {
                     quadaDexDb.RyQuickSQL rq = new quadaDexDb.RyQuickSQL("c_Company");
                     rq.AddParameter("@CompanyName", CompanyName);
@@ -960,7 +960,7 @@ namespace mivoVio.Contact
         public static void UpdateContactName(string ContactId, string ContactName)
         {
             var db = galleDex.Static_Config.DataProvider();
-            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == 1)
+            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == quadaDexDb.RESULT_PARA.CONN_OK)
             {
                 quadaDexDb.RyQuickSQL rq = new quadaDexDb.RyQuickSQL("c_Order");
                 rq.AddField("ContactName", ContactName);
@@ -984,7 +984,7 @@ namespace mivoVio.Contact
         {
             quadaDexDb.DataProvider dp = new quadaDexDb.DataProvider();
             var db = galleDex.Static_Config.DataProvider();
-            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == 1)
+            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == quadaDexDb.RESULT_PARA.CONN_OK)
             {
                 quadaDexDb.RyQuickSQL rq = new quadaDexDb.RyQuickSQL("c_Order");
                 rq.AddField("RecSeatName", RecSeatName);
@@ -998,7 +998,7 @@ namespace mivoVio.Contact
         {
             quadaDexDb.DataProvider dp = new quadaDexDb.DataProvider();
             var db = galleDex.Static_Config.DataProvider();
-            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == 1)
+            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == quadaDexDb.RESULT_PARA.CONN_OK)
             {
                 quadaDexDb.RyQuickSQL rq = new quadaDexDb.RyQuickSQL("c_RecSeat");
                 rq.AddParameter("@RecSeatId", RecSeatId);
@@ -1024,7 +1024,7 @@ namespace mivoVio.Contact
             string str = "0";
             quadaDexDb.DataProvider dp = new quadaDexDb.DataProvider();
             var db = galleDex.Static_Config.DataProvider();
-            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == 1)
+            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == quadaDexDb.RESULT_PARA.CONN_OK)
             {
                 quadaDexDb.RyQuickSQL rq = new quadaDexDb.RyQuickSQL("c_Order");
                 rq.AddParameter("@date1", date.Date);
@@ -1048,7 +1048,7 @@ namespace mivoVio.Contact
             string str = "0";
             quadaDexDb.DataProvider dp = new quadaDexDb.DataProvider();
             var db = galleDex.Static_Config.DataProvider();
-            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == 1)
+            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == quadaDexDb.RESULT_PARA.CONN_OK)
             {
                 quadaDexDb.RyQuickSQL rq = new quadaDexDb.RyQuickSQL("c_Order");
                 rq.AddParameter("@date1", date.Date);

@@ -130,7 +130,7 @@ namespace mivoVio.ProcessGroup
             OlvUser.Text = "用户名(正在读取)";
             DataProvider dataProvider = new DataProvider();
             var db = galleDex.Static_Config.DataProvider();
-            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == 1)
+            if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == RESULT_PARA.CONN_OK)
             {
                 var res = new List<UserInfo>();
                 var rowList = new List<UserInfo>();
