@@ -82,7 +82,7 @@ namespace FTPop
         private async void AsyncMethod()
         {
             //异步方法测试
-            var kk = await conn.GetListingAsync();
+            await conn.GetListingAsync();
         }
         private static void OnValidateCertificate(FtpClient control, FtpSslValidationEventArgs e)
         {

@@ -82,13 +82,12 @@ namespace FennoNo
 			{
 				if (this.StartPosition == System.Windows.Forms.FormStartPosition.CenterParent)
 				{
-					IntPtr act = ActiveHandle;
 					// With no native owner the previously active window is used as the parent to
 					// centre on.
 					IntPtr parent = WinAPI.User32.GetParent(Handle);
 					if (parent == IntPtr.Zero)
 					{
-						parent = act;
+						parent = ActiveHandle;
 					}
 					FormCollection fc = Application.OpenForms;
 					for (int i = 0; i < fc.Count; i++)

@@ -45,7 +45,6 @@ namespace galleDex
             {
                 newStr = tempStr;
             }
-            tempStr = VarExtension.GetStr(newStr, "(", ")", 0, out n, "");
 
             int i = VarExtension.IndexOfEx(newStr, " ");
             // With i > 0, a leading space does not cut the string.

@@ -17,8 +17,7 @@ namespace galleDex
         public static IDbInterface DataProvider()
         {
             //直接实例化SqlDataProvider对象
-            SqlDataProvider sqldp = new SqlDataProvider();
-            return sqldp;
+            return new SqlDataProvider();
         }
 
         /// <summary>

@@ -478,7 +478,6 @@ namespace mivoVio.Contact
         /// </summary>
         public static void SaveSetting(string sName, string content)
         {
-            quadaDexDb.DataProvider dp = new quadaDexDb.DataProvider();
             var db = galleDex.Static_Config.DataProvider();
             if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == quadaDexDb.RESULT_PARA.CONN_OK)
             {
@@ -861,8 +860,6 @@ namespace mivoVio.Contact
 
         public static void UpdateNewestOrderTime(string CompanyId)
         {
-            DateTime ret = Convert.ToDateTime("1970-1-1");
-            quadaDexDb.DataProvider dp = new quadaDexDb.DataProvider();
             var db = galleDex.Static_Config.DataProvider();
             if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == quadaDexDb.RESULT_PARA.CONN_OK)
             {
@@ -891,7 +888,6 @@ namespace mivoVio.Contact
 
         public static void UpdateDefContactId(string CompanyId, string ContactId)
         {
-            quadaDexDb.DataProvider dp = new quadaDexDb.DataProvider();
             var db = galleDex.Static_Config.DataProvider();
             if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == quadaDexDb.RESULT_PARA.CONN_OK)
             {
@@ -934,7 +930,6 @@ namespace mivoVio.Contact
         {
             try
             {
-                quadaDexDb.DataProvider dp = new quadaDexDb.DataProvider();
                 var db = galleDex.Static_Config.DataProvider();
                 if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == quadaDexDb.RESULT_PARA.CONN_OK)
                 {
@@ -982,7 +977,6 @@ namespace mivoVio.Contact
         }
         public static void UpdateRecSeatName(string RecSeatId, string RecSeatName)
         {
-            quadaDexDb.DataProvider dp = new quadaDexDb.DataProvider();
             var db = galleDex.Static_Config.DataProvider();
             if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == quadaDexDb.RESULT_PARA.CONN_OK)
             {
@@ -996,7 +990,6 @@ namespace mivoVio.Contact
 
         public static void UpdateRecSeatClickCount(string RecSeatId)
         {
-            quadaDexDb.DataProvider dp = new quadaDexDb.DataProvider();
             var db = galleDex.Static_Config.DataProvider();
             if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == quadaDexDb.RESULT_PARA.CONN_OK)
             {

@@ -133,7 +133,6 @@ namespace mivoVio.ProcessGroup
             if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == RESULT_PARA.CONN_OK)
             {
                 var res = new List<UserInfo>();
-                var rowList = new List<UserInfo>();
                 var dsUser = db.ReadData("select * from users where Enabled=1" + sql +
                     " order by DivisionDId desc,addTime asc");
                 for (int i = 0; i < dsUser.Tables[0].Rows.Count; i++)
@@ -151,22 +150,21 @@ namespace mivoVio.ProcessGroup
 
                     //取到用户状态
                     var state = r["Online"].ToString();
-                    var stateColor = Color.Black;
                     if (state == "0") {
-                        state = "不在线"; stateColor = Color.Gray;
+                        state = "不在线";
                     }
                     else if (state == "1") {
-                        state = "在线"; stateColor = Color.Black;
+                        state = "在线";
                     }
                     else if (state == "2") {
-                        state = "离开"; stateColor = Color.Gray;
+                        state = "离开";
                     }
                     else if (state == "3") {
-                        state = "忙碌"; stateColor = Color.Gray;
+                        state = "忙碌";
                     }
                     else
                     {
-                        state = ""; stateColor = Color.Gray;
+                        state = "";
                     }
 
                     var did = r["DivisionDId"].ToString();
@@ -209,8 +207,6 @@ namespace mivoVio.ProcessGroup
                         State = state,
                         Checked = chk
                     };
-                    if (chk == true)
-                        rowList.Add(user);
                     res.Add(user);
                 }
                 objectListView1.SetObjects(res);

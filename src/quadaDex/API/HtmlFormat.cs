@@ -34,7 +34,6 @@ namespace quadaDex.API
                 {
                     for (int j = nodes[i].Attributes.Count - 1; j >= 0; j--)
                     {
-                        var attrName = nodes[i].Attributes[j].Name.ToLower();
                         nodes[i].Attributes[j].Remove();
                     }
                 }
@@ -116,14 +115,12 @@ namespace quadaDex.API
             var node = doc.DocumentNode.FirstChild;
             HtmlNode nextNode;
             string output_section = "";
-            string nodeName;
             section_name = "";
             for (; node != null; node = nextNode)
             {
                 nextNode = node.NextSibling;
                 if (node.NodeType == HtmlNodeType.Element)
                 {
-                    nodeName = node.Name.ToLower();
                     var subDoc = new HtmlDocument();
                     // Reparses each element alone so the xpath is checked against that element as
                     // a root.
@@ -286,13 +283,9 @@ namespace quadaDex.API
         /// <returns></returns>
         private static string RemoveTag(string html, string white_tag = ";p;br;img;embed;")
         {
-            var output = html;
             var doc = new HtmlDocument();
             doc.LoadHtml(html);
-            // This output is replaced and never returned.
-            output = doc.DocumentNode.OuterHtml;
-            var ret = class_remove_node(doc.DocumentNode, white_tag, html);
-            return ret;
+            return class_remove_node(doc.DocumentNode, white_tag, html);
         }
         /// <summary>
         /// 移除html中除了class、alt之外其他属性
@@ -304,8 +297,7 @@ namespace quadaDex.API
             var doc = new HtmlDocument();
             doc.LoadHtml(html);
             class_removeattr(doc.DocumentNode, delAlt);
-            var ret = doc.DocumentNode.OuterHtml;
-            return ret;
+            return doc.DocumentNode.OuterHtml;
 
             // Recursive; class and, when requested, alt are removed everywhere, style only from
             // img, h4 and th.
