@@ -96,15 +96,15 @@ namespace FennoNo
 						// thread, hence the Invoke; the loop stops at the first match.
 						if (fc[i].InvokeRequired)
 						{
-							bool isq = false;
+							bool isParent = false;
 							fc[i].Invoke(new Action(() =>
 							{
 								if (fc[i].Handle == parent)
 								{
-									isq = true;
+									isParent = true;
 								}
 							}));
-							if (isq)
+							if (isParent)
 							{
 								ShowInCenter(fc[i]);
 								break;

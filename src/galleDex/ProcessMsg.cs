@@ -25,10 +25,10 @@ namespace galleDex
         }
 
         [DllImport("User32.dll")]
-        private static extern int SendMessage(IntPtr hwnd, int msg, IntPtr wParam, ref COPYDATASTRUCT IParam);
+        private static extern int SendMessage(IntPtr hwnd, int msg, IntPtr wParam, ref COPYDATASTRUCT lParam);
 
         [DllImport("User32.dll")]
-        private static extern int PostMessage(IntPtr hwnd, int msg, IntPtr wParam, ref COPYDATASTRUCT IParam);
+        private static extern int PostMessage(IntPtr hwnd, int msg, IntPtr wParam, ref COPYDATASTRUCT lParam);
 
         public static void SendMsg(IntPtr handle, long wParam, string str)
         {
@@ -117,8 +117,8 @@ namespace galleDex
         {
             // Starts the exe when no process is running, or when a process runs but has not yet
             // published its handle.
-            Process[] ryCaiji = System.Diagnostics.Process.GetProcessesByName("ryPaiban_Win");
-            if (ryCaiji.Length < 1)
+            Process[] ryPaiban = System.Diagnostics.Process.GetProcessesByName("ryPaiban_Win");
+            if (ryPaiban.Length < 1)
             {
                 RyFiles.RunFile(Application.StartupPath + "\\ryPaiban_Win.exe", "q");
             }

@@ -176,7 +176,7 @@ namespace mivoVio
                             {
                                 if (this.ParentForm != null)
                                 {
-                                    this.ParentForm.BeginInvoke(new d4(OnUserStateChangeByTheard), new object[] { this, us.UserId, us.OnlineState, us.OnlineStateStr });
+                                    this.ParentForm.BeginInvoke(new UserStateCallback(OnUserStateChangeByTheard), new object[] { this, us.UserId, us.OnlineState, us.OnlineStateStr });
                                 }
                                 else OnUserStateChangeByTheard(this, us.UserId, us.OnlineState, us.OnlineStateStr);
                             }
@@ -252,9 +252,9 @@ namespace mivoVio
         public delegate void OnMsgMessageInHandler(object sender, int cmd, zenmeNix.Message read);
         public delegate void OnUserStateHandler(object sender, string userId, int userState, string StateStr);
         public delegate void StringHandler(object sender, string e);
-        private delegate void d3(object sender, int cmd, zenmeNix.Message ms);
-        private delegate void d3_2(object sender, int cmd, ZYSocket.share.ReadBytes read);
-        private delegate void d4(object sender, string userId, int userState, string StateStr);
+        private delegate void MessageInCallback(object sender, int cmd, zenmeNix.Message ms);
+        private delegate void MsgInCallback(object sender, int cmd, ZYSocket.share.ReadBytes read);
+        private delegate void UserStateCallback(object sender, string userId, int userState, string StateStr);
 
 
 

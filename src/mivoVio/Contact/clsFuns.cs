@@ -140,7 +140,7 @@ namespace mivoVio.Contact
 
         public static string GetUserInfoByNickName(string NickName, string fieldName, string defvalue)
         {
-            string groupname = defvalue;
+            string value = defvalue;
             quadaDexDb.DataProvider dp = new quadaDexDb.DataProvider();
             quadaDexDb.IDbInterface db = new quadaDexDb.SqlDataProvider();
             if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == quadaDexDb.RESULT_PARA.CONN_OK)
@@ -154,12 +154,12 @@ namespace mivoVio.Contact
                 if (dp.HaveData(ds))
                 {
                     System.Data.DataRow dr = ds.Tables[0].Rows[0];
-                    groupname = dr[0].ToString();
+                    value = dr[0].ToString();
                 }
                 ds.Dispose();
             }
             db.Free();
-            return groupname;
+            return value;
         }
 
 
@@ -243,7 +243,7 @@ namespace mivoVio.Contact
         /// </summary>
         public static string GetInfoById(string TableName, string fieldId, string id, string fieldName, string defValue)
         {
-            string groupname = defValue;
+            string value = defValue;
             quadaDexDb.DataProvider dp = new quadaDexDb.DataProvider();
             var db = galleDex.Static_Config.DataProvider();
             if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == quadaDexDb.RESULT_PARA.CONN_OK)
@@ -253,11 +253,11 @@ namespace mivoVio.Contact
                 System.Data.DataSet ds = db.ReadData("select * from " + TableName + " where " + fieldId + "=@" + fieldId, rq);
                 if (dp.HaveData(ds))
                 {
-                    groupname = ds.Tables[0].Rows[0][fieldName].ToString();
+                    value = ds.Tables[0].Rows[0][fieldName].ToString();
                 }
             }
             db.Free();
-            return groupname;
+            return value;
         }
 
         /// <summary>
@@ -270,16 +270,16 @@ namespace mivoVio.Contact
             {
                 return defValue;
             }
-            string groupname = defValue;
+            string value = defValue;
             quadaDexDb.DataProvider dp = new quadaDexDb.DataProvider();
             quadaDexDb.RyQuickSQL rq = new quadaDexDb.RyQuickSQL(TableName);
             rq.AddField(fieldId, id);
             System.Data.DataSet ds = db.ReadData("select * from " + TableName + " where " + fieldId + "=@" + fieldId, rq);
             if (dp.HaveData(ds))
             {
-                groupname = ds.Tables[0].Rows[0][fieldName].ToString();
+                value = ds.Tables[0].Rows[0][fieldName].ToString();
             }
-            return groupname;
+            return value;
         }
 
         /// <summary>
@@ -498,7 +498,7 @@ namespace mivoVio.Contact
         /// </summary>
         public static string GetSetting(string sName, string defValue)
         {
-            string groupname = defValue;
+            string value = defValue;
             quadaDexDb.DataProvider dp = new quadaDexDb.DataProvider();
             var db = galleDex.Static_Config.DataProvider();
             if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == quadaDexDb.RESULT_PARA.CONN_OK)
@@ -509,11 +509,11 @@ namespace mivoVio.Contact
                 if (dp.HaveData(ds))
                 {
                     System.Data.DataRow dr = ds.Tables[0].Rows[0];
-                    groupname = dr["sValue"].ToString();
+                    value = dr["sValue"].ToString();
                 }
             }
             db.Free();
-            return groupname;
+            return value;
         }
 
         #endregion
@@ -619,10 +619,10 @@ namespace mivoVio.Contact
             if (dp.HaveData(ds))
             {
                 System.Data.DataRow dr = ds.Tables[0].Rows[0];
-                string UsedMoney = dr[0].ToString() + "";
+                string count = dr[0].ToString() + "";
                 // The count comes from count(*), so it is numeric and is written into the SQL as a
                 // number.
-                db.ExecuteNonQuery("update c_Company set contactCount=" + UsedMoney + " where id=@CompanyId", rq);
+                db.ExecuteNonQuery("update c_Company set contactCount=" + count + " where id=@CompanyId", rq);
             }
         }
         public static void UpdateOrderCount(string CompanyId)
@@ -637,7 +637,7 @@ namespace mivoVio.Contact
 
         public static void UpdateOrderCount(quadaDexDb.IDbInterface db, string CompanyId)
         {
-            string UsedMoney = "0";
+            string count = "0";
             quadaDexDb.DataProvider dp = new quadaDexDb.DataProvider();
             quadaDexDb.RyQuickSQL rq = new quadaDexDb.RyQuickSQL("c_Company");
             rq.AddParameter("@CompanyId", CompanyId);
@@ -645,8 +645,8 @@ namespace mivoVio.Contact
             if (dp.HaveData(ds))
             {
                 System.Data.DataRow dr = ds.Tables[0].Rows[0];
-                UsedMoney = dr[0].ToString() + "";
-                db.ExecuteNonQuery("update c_Company set orderCount=" + UsedMoney + " where id=@CompanyId", rq);
+                count = dr[0].ToString() + "";
+                db.ExecuteNonQuery("update c_Company set orderCount=" + count + " where id=@CompanyId", rq);
             }
         }
 
@@ -711,14 +711,14 @@ namespace mivoVio.Contact
             if (dp.HaveData(ds))
             {
                 System.Data.DataRow dr = ds.Tables[0].Rows[0];
-                string UsedMoney = dr[0].ToString() + "";
-                db.ExecuteNonQuery("update c_Company set CancelOrderCount=" + UsedMoney + " where id=@CompanyId", rq);
+                string count = dr[0].ToString() + "";
+                db.ExecuteNonQuery("update c_Company set CancelOrderCount=" + count + " where id=@CompanyId", rq);
             }
         }
 
         public static void UpdateGameCount(string CompanyId)
         {
-            string UsedMoney = "0";
+            string count = "0";
             quadaDexDb.DataProvider dp = new quadaDexDb.DataProvider();
             var db = galleDex.Static_Config.DataProvider();
             if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == quadaDexDb.RESULT_PARA.CONN_OK)
@@ -729,8 +729,8 @@ namespace mivoVio.Contact
                 if (dp.HaveData(ds))
                 {
                     System.Data.DataRow dr = ds.Tables[0].Rows[0];
-                    UsedMoney = dr[0].ToString() + "";
-                    db.ExecuteNonQuery("update c_Company set GameCount=" + UsedMoney + " where id=@CompanyId", rq);
+                    count = dr[0].ToString() + "";
+                    db.ExecuteNonQuery("update c_Company set GameCount=" + count + " where id=@CompanyId", rq);
                 }
             }
             db.Free();
@@ -738,7 +738,7 @@ namespace mivoVio.Contact
 
         public static void UpdateLinkCount(string CompanyId, string GameId)
         {
-            string UsedMoney = "0";
+            string count = "0";
             quadaDexDb.DataProvider dp = new quadaDexDb.DataProvider();
             var db = galleDex.Static_Config.DataProvider();
             if (db.ConnDb(galleDex.Static_Config.Process_SQLCon) == quadaDexDb.RESULT_PARA.CONN_OK)
@@ -752,15 +752,15 @@ namespace mivoVio.Contact
                 if (dp.HaveData(ds))
                 {
                     System.Data.DataRow dr = ds.Tables[0].Rows[0];
-                    UsedMoney = dr[0].ToString();
-                    db.ExecuteNonQuery("update c_Company set LinkCount=" + UsedMoney + " where id=@CompanyId", rq);
+                    count = dr[0].ToString();
+                    db.ExecuteNonQuery("update c_Company set LinkCount=" + count + " where id=@CompanyId", rq);
                 }
                 System.Data.DataSet ds2 = db.ReadData("select count(*) from c_Link where GameId=@GameId", rq);
                 if (dp.HaveData(ds2))
                 {
                     System.Data.DataRow dr = ds2.Tables[0].Rows[0];
-                    UsedMoney = dr[0].ToString();
-                    db.ExecuteNonQuery("update c_Game set LinkCount=" + UsedMoney + " where id=@GameId", rq);
+                    count = dr[0].ToString();
+                    db.ExecuteNonQuery("update c_Game set LinkCount=" + count + " where id=@GameId", rq);
                 }
             }
             db.Free();
@@ -788,8 +788,8 @@ namespace mivoVio.Contact
             if (dp.HaveData(ds))
             {
                 System.Data.DataRow dr = ds.Tables[0].Rows[0];
-                string UsedMoney = dr[0].ToString() + "";
-                db.ExecuteNonQuery("update c_Company set BagCount=" + UsedMoney + " where id=@CompanyId", rq);
+                string count = dr[0].ToString() + "";
+                db.ExecuteNonQuery("update c_Company set BagCount=" + count + " where id=@CompanyId", rq);
             }
         }
 

@@ -145,7 +145,7 @@ namespace mivoVio.admin
             else
             {
                 string id = "";
-                string empnick = "";
+                string names = "";
                 for (int i = 0; i < listView1.Items.Count; i++)
                 {
                     if (listView1.Items[i].Checked == true)
@@ -153,13 +153,13 @@ namespace mivoVio.admin
                         if (id.Length != 0)
                         {
                             id += this.SplitStr;
-                            empnick += this.SplitStr;
+                            names += this.SplitStr;
                         }
                         id += listView1.Items[i].Tag.ToString();
-                        empnick += listView1.Items[i].Text;
+                        names += listView1.Items[i].Text;
                     }
                 }
-                m_selectName = empnick;
+                m_selectName = names;
                 m_selectDivisionDId = id;
             }
         }
