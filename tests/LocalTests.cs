@@ -34,7 +34,7 @@ namespace Tests
         int TableCount(string con)
         {
             IDbInterface db = new SQLiteDataProvider();
-            Assert.Equal(1, db.ConnDb(con));
+            Assert.Equal(RESULT_PARA.CONN_OK, db.ConnDb(con));
             var ds = db.ReadData("select count(*) from sqlite_master where type='table' and name like 'MainTable%'");
             db.Free();
             return ds.Tables[0].Rows[0][0].ToInt();

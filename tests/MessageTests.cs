@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using System.Xml.Linq;
@@ -126,7 +125,7 @@ namespace Tests
             Assert.Equal(0, heard);
 
             System.Windows.Forms.Form form = null;
-            TestEnv.Ui(() => { form = new System.Windows.Forms.Form(); var h = form.Handle; });
+            TestEnv.Ui(() => { form = new System.Windows.Forms.Form(); _ = form.Handle; });
             bool? onFormThread = null;
             MsgSocket.OnLoginResultHandler seen = (s, r, m) => onFormThread = !form.InvokeRequired;
             a.Socket.ParentForm = form;
@@ -174,10 +173,7 @@ namespace Tests
         public void Disconnection_WhenServerGoesAway()
         {
             SignInBoth();
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
+            int port = TestEnv.FreePort();
             var server = Process.Start(new ProcessStartInfo("mono", $"\"{Path.Combine(ExeDir, "../msgserver/MessageServer.exe")}\" {port} \"{TestEnv.SqlCon}\"") { UseShellExecute = false, RedirectStandardOutput = true });
             try
             {

@@ -161,7 +161,7 @@ namespace Tests
             ctl.SetDidById(d3);
             Assert.Equal(U("后台"), ctl.Text);
             var init = new DidSelect { InitShowDid = true };
-            var h = init.Handle;
+            _ = init.Handle;
             Assert.Equal(U("本部"), init.Text);
             Assert.Equal(d1.ToString(), init.selectId);
         });
@@ -194,7 +194,7 @@ namespace Tests
             ctl.SetUserByUserId(U("u3") + ";" + U("u1"));
             Assert.Equal(Us("王", "张"), ctl.Text);
             var init = new UserSelect { InitShowUser = true };
-            var h = init.Handle;
+            _ = init.Handle;
             Assert.Equal(U("我"), init.Text);
             Assert.Equal(U("me"), init.selectId);
         });
@@ -264,11 +264,10 @@ namespace Tests
             ctl.DefaultCheckedType = "专题";
             f = Open<frmUserList>(ctl);
             Assert.Equal(new[] { U("王"), U("张") }, Rows(f));
-            var list = (frmUserList)f;
-            list.chkZT.Checked = false;
-            list.chkRes.Checked = true;
+            f.chkZT.Checked = false;
+            f.chkRes.Checked = true;
             Assert.Equal(new[] { U("李") }, Rows(f));
-            list.chkRes.Checked = false;
+            f.chkRes.Checked = false;
             // search box: the user and remark columns, not the department's
             var search = Find<TextBoxEx2>(f, "TxtSearch");
             search.Text = "编辑" + tag;

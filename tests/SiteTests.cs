@@ -1,5 +1,4 @@
 using System.Net;
-using System.Net.Sockets;
 using DotNet4.Utilities;
 using DyAPI.API;
 using galleDex;
@@ -17,16 +16,7 @@ namespace Tests
     public class SiteTests
     {
         static string Site(string name) => "http://127.0.0.1:" + TestEnv.SitePort + "/" + name + "/";
-        static readonly int ClosedPort = FreePort();
-
-        static int FreePort()
-        {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
-        }
+        static readonly int ClosedPort = TestEnv.FreePort();
 
         public SiteTests()
         {

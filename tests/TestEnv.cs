@@ -1,6 +1,8 @@
 using quadaDex;
 using quadaDexDb;
 using System;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -54,7 +56,7 @@ namespace Tests
                     {
                         marshal = new Control();
                         marshal.CreateControl();
-                        var h = marshal.Handle;
+                        _ = marshal.Handle;
                         ready.Set();
                         Application.Run();
                     });
@@ -86,6 +88,18 @@ namespace Tests
                 Thread.Sleep(10);
             }
             return true;
+        }
+
+        /// <summary>
+        /// A loopback port that nothing listens on.
+        /// </summary>
+        public static int FreePort()
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
         }
     }
 }

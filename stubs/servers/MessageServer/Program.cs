@@ -70,7 +70,7 @@ namespace MessageServer
 
         static void Handle(Session s, ReadBytes r)
         {
-            r.ReadInt32(out int length);
+            r.ReadInt32(out _);
             r.ReadInt32(out int cmd);
             if (cmd == Cmd<Login>() && r.ReadObject(out Login login)) SignIn(s, login);
             else if (cmd == Cmd<Ping>() && r.ReadObject(out Ping ping)) s.Send(ping);
