@@ -45,7 +45,7 @@ namespace quadaDexDb
         /// </summary>
         public bool HaveData(DataSet ds)
         {
-            return ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0;
+            return quadaDex.VarExtension.HaveData(ds);
         }
     }
 }
